@@ -1,0 +1,280 @@
+using System;
+using System.Collections.Generic;
+using System.Text;
+using Domino;
+using System.Runtime.InteropServices;
+using System.Runtime.CompilerServices;
+using System.Collections;
+using Microsoft.Win32;
+using System.Diagnostics;
+using System.Windows.Forms;
+using Google.GData.Contacts;
+using Google.GData.Client;
+using Google.GData.Extensions;
+using System.Linq;
+using PrinoVex.Gadgets;
+
+namespace LotusToCloud
+{
+    partial class NsfToEml
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void getCalenderTable(NotesSession _lotusNotesServerSession, string p_strAttachmentPath)
+        {
+            try
+            {
+                createCalendarTable();
+                Hashtable hashtableRecord = new Hashtable();
+                _CalendarView = _serverDatabase.GetView("($Meetings)");
+
+                int intCount = 0;
+
+                if (_CalendarView == null)
+                    return;
+
+                _DocCalendar = _CalendarView.GetFirstDocument();
+                if (_DocCalendar == null)
+                    return;
+
+                int iTotalEntryCount = 0;
+                int index=0;
+                ArrayList arrayList = null;
+
+                if (_CalendarView.AllEntries.Count > 0)
+                {
+                    iTotalEntryCount = _CalendarView.AllEntries.Count;
+
+                    arrayList = new ArrayList();
+                    try
+                    {
+                        while (index < iTotalEntryCount)
+                        {
+                            if (!(Util.IsFullVersion()))
+                            {
+                                if (index > 14)
+                                    break;
+                            }
+
+                            
+                            if (m_ExportFilter.EmailDateFilter)
+                            {
+                                DateTime dtReceivedOn = DateTime.MinValue;
+
+                                if (!(((object[])_DocCalendar.GetItemValue("StartDate"))[0].Equals(DBNull.Value)))
+                                {
+                                    if (!string.IsNullOrEmpty(((object[])_DocCalendar.GetItemValue("StartDate"))[0].ToString()))
+                                    {
+                                        try
+                                        {
+                                            dtReceivedOn = (DateTime)((object[])_DocCalendar.GetItemValue("StartDate"))[0];
+                                        }
+                                        catch (Exception ex)
+                                        {
+                                            string s = ((object[])_DocCalendar.GetItemValue("StartDate"))[0].ToString();
+                                            string[] ss = s.Split('-');
+                                            dtReceivedOn = new DateTime(Convert.ToInt32(ss[0]), Convert.ToInt32(ss[1]), Convert.ToInt32(ss[2]));
+                                        }
+
+                                    }
+                                    else
+                                        dtReceivedOn = DateTime.MinValue; //Attempted to parse an empty string.//
+                                }
+
+
+
+                                if (dtReceivedOn.Date >= m_ExportFilter.Email_ReceivedOn_From.Date && dtReceivedOn.Date <= m_ExportFilter.Email_ReceivedOn_To.Date)
+                                {
+                                    arrayList.Add(_DocCalendar.NoteID);
+                                }
+
+                            }
+                            else
+                            {
+                                arrayList.Add(_DocCalendar.NoteID);
+                            }
+                            NotesDocument _notes11 = _DocCalendar;
+
+                            _DocCalendar = _CalendarView.GetNextDocument(_DocCalendar);
+
+                            if (_DocCalendar == null)
+                                break;
+
+                            Marshal.ReleaseComObject(_notes11);
+
+                            index++;
+
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        m_objLogFile.Error("[Calendar While Loop] ::" + ex.Message);
+                        m_objLogFile.Error("Stack Strace ::" + ex.StackTrace);
+                    }
+
+
+
+                    if (_DocCalendar != null)
+                        Marshal.ReleaseComObject(_DocCalendar);
+                    _DocCalendar = null;
+
+                    for (int j = 0; j < arrayList.Count; j++)
+                    {
+                        try
+                        {
+                            _DocCalendar = _serverDatabase.GetDocumentByID(arrayList[j].ToString());
+                            if (_DocCalendar != null)
+                            {
+                                string strApptUNID = readCalendarAttribute(_DocCalendar, "ApptUNID");
+                                if (!hashtableRecord.Contains(strApptUNID))
+                                {
+                                    addCalendarTableData(_DocCalendar, p_strAttachmentPath);
+                                    intCount = intCount + 1;
+                                    hashtableRecord.Add(strApptUNID, strApptUNID);
+                                }
+                                else
+                                {
+                                    m_objLogFile.Debug("Duplicate Calendar Entry ID::" + strApptUNID);
+                                    try
+                                    {
+
+                                        m_objLogFile.Debug("Calendar Subject::" + ((object[])_DocCalendar.GetItemValue("Subject"))[0]);
+                                    }
+                                    catch
+                                    {
+                                    }
+                                }
+                            }
+
+
+                            if (_DocCalendar != null)
+                                Marshal.ReleaseComObject(_DocCalendar);
+
+                            _DocCalendar = null;
+
+                        }
+                        catch (Exception exCalendarForLoop)
+                        {
+                            Application.DoEvents();
+                            m_objNsfToGoogle.m_errorCount++;
+                            m_objStatusReport.Invoke(new UpdateErrorDelegate(updateErrorStatus), m_objNsfToGoogle.m_errorCount.ToString(), NsfPath);
+                            Application.DoEvents();
+                            m_objLogFile.Error("[Calendar For Loop] ::" + exCalendarForLoop.Message);
+                            m_objLogFile.Error("Stack Strace ::" + exCalendarForLoop.StackTrace);
+                        }
+                    }
+                }
+
+
+            }
+            catch (Exception exGetCalendarTable)
+            {
+                m_objLogFile.Error("-------------" + m_strNSFName + "---------------");
+                m_objLogFile.Error("NsfToEml class -> GetCalendarTable() : " + exGetCalendarTable.Message);
+                m_objLogFile.Error("Stack Strace :: " + exGetCalendarTable.StackTrace);
+            }
+            if (_DocCalendar != null)
+                Marshal.ReleaseComObject(_DocCalendar);
+            _DocCalendar = null;
+
+            if (_CalendarView != null)
+                Marshal.ReleaseComObject(_CalendarView);
+            _CalendarView = null;
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private String ANSIDateFormat(int p_iYear, int p_iMonth, int p_iDay, int p_iHr, int p_iMin, int p_iSec, bool OnlyDate)
+        {
+            int p_iDateDay = 0;
+            int p_iDateMonth = 0;
+            int p_iTimeHr = 0;
+            int p_iTimeMin = 0;
+            int p_iTimeSec = 0;
+            string p_strTimeSec = "";
+
+            String p_iDateYear = "";
+            String p_strDateDay = "";
+            String p_strDateMonth = "";
+
+            string p_strTimeHr = "";
+            string p_strTimeMin = "";
+            string strFormatted = "";
+
+            StringBuilder strResult;
+            try
+            {
+                p_iDateMonth = p_iMonth;
+                p_iDateDay = p_iDay;
+                p_iTimeHr = p_iHr;
+                p_iTimeMin = p_iMin;
+                p_iTimeSec = p_iSec;
+
+                p_iDateYear = p_iYear.ToString();
+
+                if (p_iDateMonth < 10)
+                {
+                    p_strDateMonth = "0" + p_iDateMonth;
+                }
+                else
+                {
+                    p_strDateMonth = p_iDateMonth.ToString();
+                }
+
+                if (p_iDateDay < 10)
+                {
+                    p_strDateDay = "0" + p_iDateDay;
+                }
+                else
+                {
+                    p_strDateDay = p_iDateDay.ToString();
+                }
+
+                if (p_iTimeHr < 10)
+                {
+                    p_strTimeHr = "0" + p_iTimeHr;
+                }
+                else
+                {
+                    p_strTimeHr = p_iTimeHr.ToString();
+                }
+
+                if (p_iTimeMin < 10)
+                {
+                    p_strTimeMin = "0" + p_iTimeMin;
+                }
+                else
+                {
+                    p_strTimeMin = p_iTimeMin.ToString();
+                }
+
+                if (p_iTimeSec < 10)
+                {
+                    p_strTimeSec = "0" + p_iTimeSec;
+                }
+                else
+                {
+                    p_strTimeSec = p_iTimeSec.ToString();
+                }
+
+
+                strResult = new StringBuilder(100);
+                if (OnlyDate)
+                {
+                    strResult.AppendFormat("{0}-{1}-{2}", p_iDateYear, p_strDateMonth, p_strDateDay);
+                }
+                else
+                {
+                    strResult.AppendFormat("{0}-{1}-{2} {3}:{4}:{5}", p_iDateYear, p_strDateMonth, p_strDateDay, p_strTimeHr, p_strTimeMin, p_strTimeSec);
+                }
+                strFormatted = strResult.ToString();
+            }
+            catch (Exception exANSIDateFormat)
+            {
+                m_objLogFile.Error("NsfToEml class -> ANSIDateFormat() : " + exANSIDateFormat.Message);
+                m_objLogFile.Error("Stack Strace :: " + exANSIDateFormat.StackTrace);
+            }
+            return strFormatted;
+        }
+
+    }
+}
