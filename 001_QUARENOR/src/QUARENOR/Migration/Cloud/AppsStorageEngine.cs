@@ -11,14 +11,14 @@ namespace QUARENOR.Migration.Cloud
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void Store(string domain, string gAppsUserName, string labelName, string emlContent)
         {
-            MailStorageClient mailStorageClient = new MailStorageClient();
-            mailStorageClient.Store(gAppsUserName, labelName, emlContent);
+            Store mailStorageClient = new Store();
+            mailStorageClient.GenerateAndAddHashCodeMail(gAppsUserName, labelName, emlContent);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool IsDuplicateMail(string domain, string gAppsUserName, string labelName, string emlContent)
         {
-            DuplicateMailChecker duplicateMailChecker = new DuplicateMailChecker();
-            bool result = duplicateMailChecker.IsDuplicateMail(domain, gAppsUserName, labelName, emlContent);
+            DuplicateMail duplicateMailChecker = new DuplicateMail();
+            bool result = duplicateMailChecker.IsDupMail(domain, gAppsUserName, labelName, emlContent);
             return result;
         }
         #endregion
@@ -68,6 +68,22 @@ namespace QUARENOR.Migration.Cloud
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
+        public static bool UpdateUserLog(String f_userName, string sourceType, String f_emailCnt, String f_calCnt, String f_contactCnt, String f_errorCnt, String status)
+        {
+            Initiate initiate = new Initiate();
+            bool result = initiate.UpdateUserLog(f_userName, sourceType, f_emailCnt, f_calCnt, f_contactCnt, f_errorCnt, status);
+            return result;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static bool UpdateUserLog(String f_userLogID, String f_emailCnt, String f_calCnt, String f_contactCnt, String f_errorCnt)
+        {
+            Initiate initiate = new Initiate();
+            bool result = initiate.UpdateUserLogCall(f_userLogID, f_emailCnt, f_calCnt, f_contactCnt, f_errorCnt);
+            return result;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
         public static string GetCurrUserPolCount()
         {
             UserLogging.UserLogService userLogService = new UserLogging.UserLogService();
@@ -82,7 +98,7 @@ namespace QUARENOR.Migration.Cloud
         public static DataTable GetUserLogList()
         {
             UserLogging.UserLogService userLogService = new UserLogging.UserLogService();
-            DataTable result = userLogService.GetAllUserLogs();
+            DataTable result = userLogService.getUserLogList();
             return result;
         }
 
@@ -117,14 +133,14 @@ namespace QUARENOR.Migration.Cloud
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void StoreNonMail(string gAppsUserName, string content)
         {
-            MailStorageClient mailStorageClient = new MailStorageClient();
-            mailStorageClient.StoreNonMail(gAppsUserName,content);
+            Store mailStorageClient = new Store();
+            mailStorageClient.GenerateAndAddHashCodeNonMail(gAppsUserName,content);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool isDuplicateNonMail(string gAppsUserName, string content)
         {
-            DuplicateMailChecker duplicateMailChecker = new DuplicateMailChecker();
-            bool result = duplicateMailChecker.IsDuplicateNonMail(gAppsUserName, content);
+            DuplicateMail duplicateMailChecker = new DuplicateMail();
+            bool result = duplicateMailChecker.IsDupNonMail(gAppsUserName, content);
             return result;
         }
         
