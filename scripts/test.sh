@@ -5,12 +5,14 @@ set -e
 root=$(cd "$(dirname "$0")/.." && pwd)
 cd "$root"
 bash scripts/db.sh --reset
-dotnet build LotusToCloud.slnx -nologo -v q
+dotnet build LotusToCloud.slnx -nologo -v q -clp:ErrorsOnly
 packages=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
+# the runner beside the tests, so that the program's Application.StartupPath is the tests' folder
+cp "$packages"/xunit.runner.console/2.9.3/tools/net48/* tests/bin/Debug/net48/
 mkdir -p TestResults
 rm -f TestResults/results.xml
 set +e
-LANG=en_US.UTF-8 xvfb-run -a mono "$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" tests/bin/Debug/net48/Tests.dll -noshadow -xml TestResults/results.xml "$@"
+LANG=en_US.UTF-8 xvfb-run -a mono tests/bin/Debug/net48/xunit.console.exe tests/bin/Debug/net48/Tests.dll -noshadow -xml TestResults/results.xml "$@"
 set -e
 python3 - <<'PY'
 import sys, xml.etree.ElementTree as ET

@@ -8,16 +8,13 @@ using System.Security.Permissions;
 using Google.GData.Client;
 using Google.GData.Extensions;
 using Google.GData.Contacts;
-using Google.GData.Apps;
 using Google.GData.Extensions.Apps;
 using System.Net.NetworkInformation;
-using Google.GData.Apps.Groups;
 using System.Web.Security;
 using System.Data.SqlClient;
 using System.Windows.Forms;
 using log4net;
 using Google.GData.Calendar;
-using Google.GData.Client.ResumableUpload;
 using log4net.Config;
 #endregion
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using Google.GData.Apps;
 using System.Data;
 using Google.GData.Client;
 using Google.GData.Contacts;

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using Google.GData.Client;
 using Google.GData.Extensions;
-using Google.GData.Apps;
 using Google.GData.Apps.Migration;
 using Google.GData.Extensions.Apps;
 using log4net;
@@ -162,7 +161,7 @@ namespace LotusToCloud
                 m_errorCount++;
                 if (u != null)
                 {
-                    u(SourceType, "1");
+                    u(SourceType, m_errorCount.ToString());
                 }
                 if (p_mode.ToUpper() == "RESUME")
                 {

@@ -67,7 +67,45 @@ namespace LotusToCloud
             }
         }       
 
-        public delegate void OnMigrationSpeed(string nsfFileName, string speed);
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void updateMailsStatus(string p_strStatus, string p_strMailboxName)
+        {
+            updateStatusCell(2, p_strStatus, p_strMailboxName);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void updateErrorStatus(string p_strStatus, string p_strMailboxName)
+        {
+            updateStatusCell(5, p_strStatus, p_strMailboxName);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void updateMigrationSpeed(string p_strSpeed, string p_strMailboxName)
+        {
+            updateStatusCell(6, p_strSpeed, p_strMailboxName);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void updateStatusCell(int p_iCell, string p_strStatus, string p_strMailboxName)
+        {
+            try
+            {
+                Application.DoEvents();
+                foreach (DataGridViewRow row in m_objStatusReport.grdvwCurrent.Rows)
+                {
+                    if (row.Cells[1].Value.ToString() == p_strMailboxName)
+                    {
+                        row.Cells[p_iCell].Value = p_strStatus;
+                    }
+                }
+                Application.DoEvents();
+            }
+            catch (Exception exception)
+            {
+                m_objLogFile.Error("NsfToEml class -> updateStatusCell() : " + exception.Message);
+                m_objLogFile.Error("NsfToEml class -> updateStatusCell() :  On " + exception.StackTrace);
+            }
+        }
 
         public delegate void RemoveRowDelegate(string strMailboxName, string strSourceNsfPath);
 

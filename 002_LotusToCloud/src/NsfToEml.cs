@@ -42,7 +42,7 @@ namespace LotusToCloud
         public Google.GData.Contacts.ContactsService obj_ContactService = null;
         public CalendarService obj_CalendarService = null;
         public EmlToGoogleApps m_objNsfToGoogle = null;
-        ContactMigration obj_ContactMigration = null;
+        ContactMigration obj_ContactMigration = new ContactMigration();
 
 
         // ---------------------------------------------
@@ -600,7 +600,7 @@ namespace LotusToCloud
                                         _ContactsDoc = _ContactsView.GetNextDocument(_ContactsDoc);
                                         if (_ContactsDoc == null)
                                             break;
-                                        System.Runtime.InteropServices.Marshal.ReleaseComObject(_tempDoc);
+                                        Marshal.ReleaseComObject(_tempDoc);
                                         i++;
                                     }
                             }
@@ -613,7 +613,7 @@ namespace LotusToCloud
 
 
                             if (_ContactsDoc != null)
-                                System.Runtime.InteropServices.Marshal.ReleaseComObject(_ContactsDoc);
+                                Marshal.ReleaseComObject(_ContactsDoc);
                             _ContactsDoc = null;
                             for (int k = 0; k < _docIdList.Count; k++)
                             {
@@ -623,7 +623,7 @@ namespace LotusToCloud
                                     addContactTableData(_ContactsDoc);
                                     contactCount++;
                                     if (_ContactsDoc != null)
-                                        System.Runtime.InteropServices.Marshal.ReleaseComObject(_ContactsDoc);
+                                        Marshal.ReleaseComObject(_ContactsDoc);
                                     _ContactsDoc = null;
                                 }
                                 catch (Exception ex)
@@ -645,11 +645,11 @@ namespace LotusToCloud
             }
 
             if (_ContactsDoc != null)
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(_ContactsDoc);
+                Marshal.ReleaseComObject(_ContactsDoc);
             _ContactsDoc = null;
 
             if (_ContactsView != null)
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(_ContactsView);
+                Marshal.ReleaseComObject(_ContactsView);
             _ContactsView = null;
         }
 

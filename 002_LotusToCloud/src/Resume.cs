@@ -1,10 +1,8 @@
 using Domino;
 using log4net;
-using MigrationStorageEngine;
 using QUARENOR.Migration.Cloud;
 using System;
 using System.Windows.Forms;
-using LotusToCloud.Properties;
 
 namespace LotusToCloud
 {
