@@ -87,7 +87,16 @@ namespace CHILKATMAILLib2
 
         public string GetPlainTextBody() { return message().TextBody; }
 
-        public string GetMime() { return message().ToString(); }
+        public string GetMime()
+        {
+            using (MemoryStream stream = new MemoryStream())
+            {
+                FormatOptions crlf = FormatOptions.Default.Clone();
+                crlf.NewLineFormat = NewLineFormat.Dos;
+                message().WriteTo(crlf, stream);
+                return System.Text.Encoding.UTF8.GetString(stream.ToArray());
+            }
+        }
 
         public int SaveEml(string path)
         {
@@ -125,11 +134,16 @@ namespace CHILKATMAILLib2
             }
         }
 
+        // A name that is no address (a Notes name, "Unknown Sender") is kept as the display name of an empty address.
         private static MailboxAddress mailbox(string name, string address)
         {
             MailboxAddress parsed;
-            if (string.IsNullOrEmpty(name) && MailboxAddress.TryParse(address, out parsed)) return parsed;
-            return new MailboxAddress(string.IsNullOrEmpty(name) ? null : name, address ?? "");
+            if (MailboxAddress.TryParse(address ?? "", out parsed))
+            {
+                if (!string.IsNullOrEmpty(name)) parsed.Name = name;
+                return parsed;
+            }
+            return new MailboxAddress(string.IsNullOrEmpty(name) ? address : name, "");
         }
     }
 
