@@ -514,7 +514,7 @@ namespace LotusToCloud
                                                     {
                                                         this.GetDupCountEvent(m_strNSFFilePath, cView.AllEntries.Count.ToString());
                                                     }
-                                                    return;
+                                                    continue;
                                                 }
                                             }
                                         }
