@@ -37,15 +37,8 @@ namespace CHILKATMAILLib2
             set { if (value != DateTime.MinValue) m_Message.Date = new DateTimeOffset(value); }
         }
 
-        public int ReturnReceipt
-        {
-            get { return m_Message.Headers.Contains(HeaderId.DispositionNotificationTo) ? 1 : 0; }
-            set
-            {
-                if (value == 1) m_Message.Headers[HeaderId.DispositionNotificationTo] = From ?? "";
-                else m_Message.Headers.Remove(HeaderId.DispositionNotificationTo);
-            }
-        }
+        /// <summary>1: a return receipt is asked of the sender's address (Disposition-Notification-To).</summary>
+        public int ReturnReceipt { get; set; }
 
         public int SendEncrypted { get; set; }
 
@@ -122,6 +115,7 @@ namespace CHILKATMAILLib2
         private MimeMessage message()
         {
             if (m_Body != null) m_Message.Body = m_Body.ToMessageBody();
+            if (ReturnReceipt == 1 && !string.IsNullOrEmpty(FromAddress)) m_Message.Headers[HeaderId.DispositionNotificationTo] = FromAddress;
             return m_Message;
         }
 
