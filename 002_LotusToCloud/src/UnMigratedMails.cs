@@ -23,7 +23,6 @@ namespace LotusToCloud
             try
             {
                 m_objStatusReport = p_objStatusReport;
-                ObjectHolder.DomainName = m_domainName;
                 string adminPassword = Util.Decrypt(ConfigurationManager.AppSettings["AdminPass"], true);
                 int uploaded = AppsStorageEngine.UploadEML(m_domainName, userName, adminPassword, sourceType, this, userLogID);
                 AppsStorageEngine.UpdateUserLog(userName, sourceType, uploaded.ToString(), "0", "0", m_iRemaining.ToString(), "DONE");
