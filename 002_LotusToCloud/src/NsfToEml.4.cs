@@ -80,7 +80,7 @@ namespace LotusToCloud
                     if (!Util.IsFullVersion() && index++ > 14)
                         break;
                     m_GroupName = readCalendarAttribute(_GroupDoc, "ListName");
-                    m_GroupMember = string.Join(";", Array.ConvertAll((object[])_GroupDoc.GetItemValue("Members"), member => member.ToString())).Trim(';');
+                    m_GroupMember = readItemList(_GroupDoc, "Members").Trim(';');
                     DataRow groupRow = GroupTable.Rows.Add(m_GroupName, readCalendarAttribute(_GroupDoc, "ListDescription"),
                         readCalendarAttribute(_GroupDoc, "Comments"), readCalendarAttribute(_GroupDoc, "dspDesc"), m_GroupMember);
                     Application.DoEvents();
@@ -121,6 +121,13 @@ namespace LotusToCloud
             return values.Length == 0 || values[0] == null ? "" : values[0].ToString();
         }
 
+        /// <summary>The values of a Notes text list, separated by ";".</summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private string readItemList(NotesDocument p_Doc, string p_strItemName)
+        {
+            return string.Join(";", Array.ConvertAll((object[])p_Doc.GetItemValue(p_strItemName), value => value.ToString()));
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         private DateTime readCalendarDate(NotesDocument p_Doc, string p_strItemName)
         {
@@ -148,7 +155,7 @@ namespace LotusToCloud
 
             objCalenderRow = CalendarTable.Rows.Add(readCalendarAttribute(p_CalendarDoc, "Subject"), readCalendarAttribute(p_CalendarDoc, "Location"),
                 readCalendarAttribute(p_CalendarDoc, "Body"), readCalendarAttribute(p_CalendarDoc, "AppointmentType"), readCalendarAttribute(p_CalendarDoc, "RepeatUnit"),
-                readCalendarAttribute(p_CalendarDoc, "RepeatInterval"), string.Join(";", Array.ConvertAll((object[])p_CalendarDoc.GetItemValue("RepeatAdjust"), value => value.ToString())),
+                readCalendarAttribute(p_CalendarDoc, "RepeatInterval"), readItemList(p_CalendarDoc, "RepeatAdjust"),
                 readCalendarAttribute(p_CalendarDoc, "RepeatHow"), readCalendarAttribute(p_CalendarDoc, "RepeatForUnit"), string.Join(";", repeatDates.ToArray()),
                 readCalendarAttribute(p_CalendarDoc, "ApptUNID"), startTime, endTime, readCalendarDate(p_CalendarDoc, "RepeatStartDate"),
                 readCalendarDate(p_CalendarDoc, "RepeatUntil"), readCalendarDate(p_CalendarDoc, "RepeatInstEndDateTime"), readCalendarDate(p_CalendarDoc, "RepeatDates"));
