@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Security;
 using System.Windows.Forms;
 using Google.GData.Client;
+using MySqlConnector;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -50,6 +51,17 @@ namespace Tests
         public static T Field<T>(object owner, string name)
         {
             return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+        }
+
+        /// <summary>Runs SQL on the QUARENOR database; returns the first value it reads.</summary>
+        public static object Sql(string sql)
+        {
+            using (var connection = new MySqlConnection(System.Configuration.ConfigurationManager.AppSettings["ConnectionString"]))
+            using (var command = new MySqlCommand(sql, connection))
+            {
+                connection.Open();
+                return command.ExecuteScalar();
+            }
         }
 
         public static string Unique(string name)

@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using LotusToCloud;
-using MySqlConnector;
 using QUARENOR.Migration.Cloud;
 using Xunit;
 using static Tests.Ui;
@@ -27,16 +26,6 @@ namespace Tests
         static DataGridViewRow RowOf(DataGridView grid, string user)
         {
             return grid.Rows.Cast<DataGridViewRow>().Single(row => Convert.ToString(row.Cells[1].Value) == user);
-        }
-
-        static void Sql(string sql)
-        {
-            using (var connection = new MySqlConnection(System.Configuration.ConfigurationManager.AppSettings["ConnectionString"]))
-            using (var command = new MySqlCommand(sql, connection))
-            {
-                connection.Open();
-                command.ExecuteNonQuery();
-            }
         }
 
         [Fact]

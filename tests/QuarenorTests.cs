@@ -4,7 +4,6 @@ using System.Data;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
-using MySqlConnector;
 using QUARENOR.Migration.BL;
 using QUARENOR.Migration.Cloud;
 using Xunit;
@@ -21,16 +20,6 @@ namespace Tests
                    "\r\nDate: Tue, 02 Jan 2024 10:00:00 +0000\r\nMIME-Version: 1.0\r\nContent-Type: text/plain\r\n\r\n" + body + "\r\n";
         }
 
-        static object scalar(string sql)
-        {
-            using (var connection = new MySqlConnection(ConfigurationManager.AppSettings["ConnectionString"]))
-            using (var command = new MySqlCommand(sql, connection))
-            {
-                connection.Open();
-                return command.ExecuteScalar();
-            }
-        }
-
         [Fact]
         public void InitiateAddsTheUserOnceAndAnActiveLogPerSource()
         {
@@ -42,7 +31,7 @@ namespace Tests
             Assert.NotEqual("", first);
             Assert.NotEqual(first, second);
             Assert.Equal(policyBefore + 1, int.Parse(AppsStorageEngine.GetCurrUserPolCount()));
-            Assert.Equal(1L, Convert.ToInt64(scalar("SELECT COUNT(*) FROM TBL_User WHERE USERNAME='" + user + "'")));
+            Assert.Equal(1L, Convert.ToInt64(Ui.Sql("SELECT COUNT(*) FROM TBL_User WHERE USERNAME='" + user + "'")));
             DataTable log = AppsStorageEngine.GetUserLogList(first);
             Assert.Equal("ACTIVE", log.Rows[0]["STATUS"]);
             Assert.Equal("/data/a.nsf", log.Rows[0]["FILENAME"]);
@@ -131,21 +120,21 @@ namespace Tests
             int maxCol = int.Parse(ConfigurationManager.AppSettings["MaxColLimit"]);
             // contents whose hash (content + user, as Store makes it) lands in TBL_A
             var contents = Enumerable.Range(0, 2000).Select(i => "item" + i).Where(c => md5(c + user).EndsWith("A")).ToList();
-            object curCol = scalar("SELECT CurCol FROM HOUSEKEEPING WHERE TableName='TBL_A'");
+            object curCol = Ui.Sql("SELECT CurCol FROM HOUSEKEEPING WHERE TableName='TBL_A'");
             int needed = curCol == null ? maxCol + 2 : maxCol - Convert.ToInt32(curCol) + 1;
             int newRows = curCol == null ? 2 : 1;
-            long rowsBefore = Convert.ToInt64(scalar("SELECT COUNT(*) FROM TBL_A"));
+            long rowsBefore = Convert.ToInt64(Ui.Sql("SELECT COUNT(*) FROM TBL_A"));
 
             foreach (string content in contents.Take(needed))
             {
                 AppsStorageEngine.StoreNonMail(user, content);
             }
 
-            Assert.Equal(rowsBefore + newRows, Convert.ToInt64(scalar("SELECT COUNT(*) FROM TBL_A")));
-            Assert.Equal(0, Convert.ToInt32(scalar("SELECT CurCol FROM HOUSEKEEPING WHERE TableName='TBL_A'")));
-            Assert.Equal(md5(contents[needed - 1] + user), scalar("SELECT COL_0 FROM TBL_A ORDER BY ID DESC LIMIT 1"));
+            Assert.Equal(rowsBefore + newRows, Convert.ToInt64(Ui.Sql("SELECT COUNT(*) FROM TBL_A")));
+            Assert.Equal(0, Convert.ToInt32(Ui.Sql("SELECT CurCol FROM HOUSEKEEPING WHERE TableName='TBL_A'")));
+            Assert.Equal(md5(contents[needed - 1] + user), Ui.Sql("SELECT COL_0 FROM TBL_A ORDER BY ID DESC LIMIT 1"));
             Assert.All(contents.Take(needed), content => Assert.True(AppsStorageEngine.isDuplicateNonMail(user, content)));
-            Assert.Equal(0L, Convert.ToInt64(scalar("SELECT COUNT(*) FROM QUEUE")));
+            Assert.Equal(0L, Convert.ToInt64(Ui.Sql("SELECT COUNT(*) FROM QUEUE")));
         }
 
         [Fact]
