@@ -57,7 +57,7 @@ namespace UserLogging
             {
                 log.Error("Initiate -> getUserLogList ->" + exx.StackTrace + exx.Message);
             }
-            return ds.Tables[0];
+            return ds.Tables.Count > 0 ? ds.Tables[0] : null;
         }
 
         internal DataTable GetUserLogByFile(string DomainName, string UserName)
@@ -74,7 +74,7 @@ namespace UserLogging
             {
                 log.Error("Initiate -> getUserLogList ->" + exx.StackTrace + exx.Message);
             }
-            return ds.Tables[0];
+            return ds.Tables.Count > 0 ? ds.Tables[0] : null;
         }
        
         internal DataTable GetUserLogById(string UserLogId)
@@ -91,7 +91,7 @@ namespace UserLogging
             {
                 log.Error("Initiate -> getUserLogList ->" + exx.StackTrace + exx.Message);
             }
-            return ds.Tables[0];
+            return ds.Tables.Count > 0 ? ds.Tables[0] : null;
         }
         
         private string AddUserLog(string UserID, string UserName, string FileName, string ServerName)
@@ -164,6 +164,7 @@ namespace UserLogging
             catch (Exception exx)
             {
                 log.Error("Initiate -> addUser ->" + exx.StackTrace + exx.Message);
+                throw;
             }
             return UserID;
         }
@@ -253,6 +254,7 @@ namespace UserLogging
             catch (Exception exx)
             {
                 log.Error("Initiate -> getUserID ->" + exx.StackTrace + exx.Message);
+                throw;
             }
             return dt;
         }

@@ -152,7 +152,7 @@ namespace QUARENOR.Migration.Cloud
             try
             {
                 string Connectionstring = ConfigurationManager.AppSettings["ConnectionString"];
-                m_DBProviderObj = new DataAccessLayer(Connectionstring, DataAccessLayer.StoreType.MySQL);
+                m_DBProviderObj = new DataAccessLayer(Connectionstring, DataAccessLayer.StoreType.SQLServer);
             }
             catch (Exception ex)
             {

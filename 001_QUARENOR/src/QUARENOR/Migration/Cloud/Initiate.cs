@@ -76,7 +76,7 @@ namespace QUARENOR.Migration.Cloud
                 m_objLog4Net.Error("Initiate -> getUserLogList ->" + ex.StackTrace + ex.Message);
             }
 
-           dataTable = dsubUserLog.Tables[0];
+           dataTable = dsubUserLog.Tables.Count > 0 ? dsubUserLog.Tables[0] : null;
            return dataTable;
         }
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
@@ -101,7 +101,7 @@ namespace QUARENOR.Migration.Cloud
                 m_objLog4Net.Error("Initiate -> getUserLogList ->" + ex.StackTrace + ex.Message);
             }
 
-            dataTable = dsubUserLog.Tables[0];
+            dataTable = dsubUserLog.Tables.Count > 0 ? dsubUserLog.Tables[0] : null;
             return dataTable;
 
 
@@ -192,6 +192,7 @@ namespace QUARENOR.Migration.Cloud
             catch (Exception ex)
             {
                 m_objLog4Net.Error("Initiate -> addUser ->" + ex.StackTrace + ex.Message);
+                throw;
             }
             return p_USERID;
         }
@@ -250,6 +251,7 @@ namespace QUARENOR.Migration.Cloud
             catch (Exception ex)
             {
                 m_objLog4Net.Error("Initiate -> getUserID ->" + ex.StackTrace + ex.Message);
+                throw;
             }
             return dtUserLog;
         }

@@ -155,7 +155,8 @@ namespace QUARENOR.Migration.Cloud
             }
             catch (Exception ex)
             {
-                m_objLog4Net.Debug("Store -> GetEMLProperty->" + ex.StackTrace + ex.Message);
+                m_objLog4Net.Error("Store -> GetEMLProperty->" + ex.StackTrace + ex.Message);
+                throw;
             }
             return sbImportantHeaders;
         }
@@ -231,7 +232,7 @@ namespace QUARENOR.Migration.Cloud
         {
             if (input == null) return "";
             MD5 md5 = MD5.Create();
-            byte[] inputBytes = System.Text.Encoding.ASCII.GetBytes(input);
+            byte[] inputBytes = System.Text.Encoding.UTF8.GetBytes(input);
             byte[] hash = md5.ComputeHash(inputBytes);
             StringBuilder sb = new StringBuilder();
             for (int i = 0; i < hash.Length; i++)
@@ -274,6 +275,7 @@ namespace QUARENOR.Migration.Cloud
             catch (Exception ex)
             {
                 m_objLog4Net.Error("Store -> addQueue->" + ex.StackTrace + ex.Message);
+                throw;
             }
 
         }
@@ -345,6 +347,7 @@ namespace QUARENOR.Migration.Cloud
             catch (Exception ex)
             {
                 m_objLog4Net.Error("Store -> insertTableRec->" + ex.StackTrace + ex.Message);
+                throw;
 
             }
 
@@ -375,8 +378,8 @@ namespace QUARENOR.Migration.Cloud
                 }
                 if (queueId != "")
                 {
-                    m_DBProviderObj.DeleteRecord(MessageClass.QueueTabName, "ID=" + queueId);
                     insertTableRecord(whereClause, TableName);
+                    m_DBProviderObj.DeleteRecord(MessageClass.QueueTabName, "ID=" + queueId);
 
                 }
 
