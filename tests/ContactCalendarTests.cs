@@ -111,12 +111,29 @@ namespace Tests
                 Meeting("Daily", "R1", "3", Repeats("D")),
                 Meeting("Payday", "R2", "3", Repeats("MD", "15")),
                 Meeting("Board", "R3", "3", Repeats("MP", "2.1")),
-                Meeting("Birthday", "R4", "2", Repeats("D"))));
+                Meeting("Birthday", "R4", "2", Repeats("D")),
+                Doc("Form", "Appointment", "Subject", "Night", "ApptUNID", "R5", "AppointmentType", "3", "StartDateTime", Monday.Date,
+                    "EndDateTime", Monday.Date.AddMinutes(30), "Repeats", "1", "RepeatUnit", "D", "RepeatInterval", "1",
+                    "RepeatStartDate", Monday.Date, "RepeatUntil", new DateTime(2024, 3, 29, 15, 30, 45))));
 
-            MailMigrationTests.MigrateStep(nsf, user);
+            // the recurrence text is the same whatever the culture's clock and date order
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                MailMigrationTests.MigrateStep(nsf, user);
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
 
             string[] entries = Entries(user, "calendar");
-            Assert.Single(entries, entry => entry.Contains("DTSTART;VALUE=DATETIME:20240108T100000") && entry.Contains("RRULE:FREQ=DAILY;INTERVAL=1;UNTIL="));
+            Assert.Single(entries, entry => entry.Contains("DTSTART;VALUE=DATE-TIME:20240108T100000Z\r\nDTEND;VALUE=DATE-TIME:20240108T110000Z\r\n")
+                && entry.Contains("RRULE:FREQ=DAILY;INTERVAL=1;UNTIL=20240329T100000Z\r\n"));
+            // midnight is hour 00; the end of the repeats takes its time from the same date, seconds dropped
+            Assert.Single(entries, entry => entry.Contains("DTSTART;VALUE=DATE-TIME:20240108T000000Z\r\nDTEND;VALUE=DATE-TIME:20240108T003000Z\r\n")
+                && entry.Contains("UNTIL=20240329T153000Z\r\n"));
             Assert.Single(entries, entry => entry.Contains("RRULE:FREQ=MONTHLY;INTERVAL=1;BYMONTHDAY=15;UNTIL="));
             Assert.Single(entries, entry => entry.Contains("RRULE:FREQ=MONTHLY;INTERVAL=1;BYDAY=2MO;UNTIL="));
             Assert.Single(entries, entry => entry.Contains("DTSTART;VALUE=DATE:20240108\r\nDTEND;VALUE=DATE:20240108\r\n") && entry.Contains("UNTIL=20240329\r\n"));

@@ -33,7 +33,8 @@ namespace Tests
         {
             string done = Unique("done"), errors = Unique("errors"), active = Unique("active");
             AppsStorageEngine.UpdateUserLog(AppsStorageEngine.Initiate("example.com", done, "/data/done.nsf", ""), "4", "0", "1", "0");
-            AppsStorageEngine.UpdateUserLog(AppsStorageEngine.Initiate("example.com", errors, "/data/errors.nsf", ""), "3", "0", "0", "2");
+            string errorsId = AppsStorageEngine.Initiate("example.com", errors, "/data/errors.nsf", "");
+            AppsStorageEngine.UpdateUserLog(errorsId, "3", "0", "0", "2");
             string activeId = AppsStorageEngine.Initiate("example.com", active, "/data/active.nsf", "");
 
             JobListUserCntrl jobList = OpenJobList(out MainForm main);
@@ -46,9 +47,10 @@ namespace Tests
             Assert.DoesNotContain(completed.Rows.Cast<DataGridViewRow>(), row => row.Cells["USERNAME"].Value.ToString() == errors || row.Cells["USERNAME"].Value.ToString() == active);
 
             DataGridViewRow unmigrated = RowOf(Field<DataGridView>(jobList, "UnmigratedDGV"), errors);
-            Assert.Equal(new object[] { "/data/errors.nsf", 2 }, new[] { unmigrated.Cells[2].Value, unmigrated.Cells[3].Value });
+            // the hidden last column holds the job's log ID, which both buttons hand on
+            Assert.Equal(new object[] { "/data/errors.nsf", 2, errorsId }, new[] { unmigrated.Cells[2].Value, unmigrated.Cells[3].Value, unmigrated.Cells[4].Value.ToString() });
             DataGridView resume = Field<DataGridView>(jobList, "resumeDataGrid");
-            Assert.Equal("/data/active.nsf", RowOf(resume, active).Cells[2].Value);
+            Assert.Equal(new object[] { "/data/active.nsf", activeId }, new[] { RowOf(resume, active).Cells[2].Value, RowOf(resume, active).Cells[4].Value.ToString() });
             Assert.DoesNotContain(resume.Rows.Cast<DataGridViewRow>(), row => Convert.ToString(row.Cells[1].Value) == done);
             main.Close();
         }

@@ -96,16 +96,52 @@ namespace Tests
         {
             string user = Unique("range");
             string nsf = Nsf(user, View("($Inbox)", Mail("Too early", new DateTime(2023, 12, 31)), Mail("In range", Day), Mail("Too late", new DateTime(2024, 2, 1))),
-                View("Projects", Mail("Old plan", new DateTime(2023, 1, 1)), Mail("New plan", new DateTime(2024, 1, 20))));
+                View("Projects", Mail("Old plan", new DateTime(2023, 1, 1)), Mail("New plan", new DateTime(2024, 1, 20))),
+                // a sent mail has its posted date only
+                View("($Sent)", Doc("Form", "Memo", "Subject", "Sent plan", "SendTo", "ann@example.org", "PostedDate", Day, "Body", "sent")));
 
             MigrateStep(nsf, user, filter =>
             {
+                filter.chkSentItems.Checked = true;
                 filter.chkDateFilter.Checked = true;
                 filter.dtpReceivedFrom.Value = new DateTime(2024, 1, 1);
                 filter.dtpReceivedTo.Value = new DateTime(2024, 1, 31);
             });
 
-            Assert.Equal(new[] { "In range", "New plan" }, Mails(user).Select(mail => mail.Split(new[] { "Subject: [QUARENOR]" }, StringSplitOptions.None)[1].Split('\r')[0]).OrderBy(s => s));
+            Assert.Equal(new[] { "In range", "New plan", "Sent plan" }, Mails(user).Select(mail => mail.Split(new[] { "Subject: [QUARENOR]" }, StringSplitOptions.None)[1].Split('\r')[0]).OrderBy(s => s));
+        }
+
+        [Fact]
+        public void ATextDateFallsBackToTheNextDateAndAFileWithoutExtensionIsNotBlocked()
+        {
+            string user = Unique("odd");
+            string nsf = Nsf(user, View("($Inbox)",
+                Doc("Form", "Memo", "Subject", "Odd date", "From", "Ann <ann@example.org>", "SendTo", "bob@example.com", "DeliveredDate", "next tuesday", "PostedDate", Day, "Body", "hi"),
+                Mail("Notes", Day, "attachment", new[] { "README", "plain" })));
+
+            string[] status = MigrateStep(nsf, user);
+
+            var mails = Mails(user);
+            Assert.Single(mails, mail => mail.Contains("Subject: [QUARENOR]Odd date") && mail.Contains("Date: Tue, 02 Jan 2024"));
+            Assert.Single(mails, mail => mail.Contains("Subject: [QUARENOR]Notes") && mail.Contains("filename=README"));
+            Assert.Equal(new[] { "2", "0", "0", "0" }, status.Skip(2).Take(4));
+        }
+
+        [Fact]
+        public void AMailTheServerRefusesIsSavedAsUnmigratedAndNotCounted()
+        {
+            string user = Unique("refused");
+            string nsf = Nsf(user, View("($Inbox)"));
+            ObjectHolder.DomainName = "example.com";
+            var upload = new EmlToGoogleApps();
+
+            int count = upload.ProcessNsfMailMigration(null, user, "", new Google.GData.Apps.Migration.MailItemService("example.com", ""), null,
+                Path.Combine(Path.GetTempPath(), "Inbox"), nsf, "Empty", 0, "", "", "", false, "77", nsf, "INITIAL");
+
+            Assert.Equal(0, count);
+            Assert.Empty(Mails(user));
+            Assert.NotNull(Unmigrated(user, nsf, "Technical_Issues"));
+            Assert.Contains("Bad Request: empty rfc822Msg", ErrorCsv(user, nsf));
         }
 
         [Fact]

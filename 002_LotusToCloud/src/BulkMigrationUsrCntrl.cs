@@ -45,6 +45,7 @@ namespace LotusToCloud
 
         private void btnMigrate_Click(object sender, EventArgs e)
         {
+            StatusReport statusReport = null;
             try
             {
                 NSfGridView.EndEdit();
@@ -65,7 +66,7 @@ namespace LotusToCloud
                 ExportFilterOptions filterOptions = ObjectHolder.obj_FilterUsrCntrl.GetFilterOptions();
                 ObjectHolder.TotalNsfFilesSelected = NSfGridView.Rows.Count;
                 ObjectHolder.IsFileEncrypted = false;
-                StatusReport statusReport = new StatusReport(ObjectHolder.obj_MainForm);
+                statusReport = new StatusReport(ObjectHolder.obj_MainForm);
                 statusReport.Show();
                 BulkNSFManager bulkNSFManager = new BulkNSFManager();
                 bulkNSFManager._lotesNotesSession = NSFReader.LoadDominoAssembly();
@@ -93,6 +94,9 @@ namespace LotusToCloud
             {
                 m_objLogFile.Error("BulkMigrationUsrCntrl class -> btnMigrate_Click() : " + Excep.Message);
                 m_objLogFile.Error("BulkMigrationUsrCntrl class -> btnMigrate_Click() : " + Excep.StackTrace);
+                if (statusReport != null)
+                    statusReport.btnOk.Enabled = true;
+                Util.ShowAlert(MessageClass.CompanyName, MessageClass.ProductName, "Migration to Google Apps failed: " + Excep.Message, Choice.OK, IconType.ERROR);
             }
         }
 

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using System.Linq;
 using System.Xml.Serialization;
 using System.Security.Permissions;
@@ -81,7 +82,7 @@ namespace LotusToCloud
                 FrequencyType = objDataRow["RepeatHow"] as string;
 
                 // Retrieve the recurrence start date
-                wordstemp = dtStartTime.ToString().Split(' ');
+                wordstemp = dtStartTime.ToString(CultureInfo.InvariantCulture).Split(' ');
                 string[] dateparams;
                 dateparams = wordstemp[0].Split('/');
 
@@ -93,7 +94,7 @@ namespace LotusToCloud
                 {
                     words = null;
                     dateparams = null;
-                    wordstemp = dtSpecDatesRepeat.ToString().Split(' ');
+                    wordstemp = dtSpecDatesRepeat.ToString(CultureInfo.InvariantCulture).Split(' ');
                     dateparams = wordstemp[0].Split('/');
                     UNTIL = CreateDateValue(UNTIL, dateparams);
                 }
@@ -101,7 +102,7 @@ namespace LotusToCloud
                 {
                     words = null;
                     dateparams = null;
-                    wordstemp = dtInstEndDate.ToString().Split(' ');
+                    wordstemp = dtInstEndDate.ToString(CultureInfo.InvariantCulture).Split(' ');
                     dateparams = wordstemp[0].Split('/');
                     UNTIL = CreateDateValue(UNTIL, dateparams);
                 }
@@ -109,7 +110,7 @@ namespace LotusToCloud
                 {
                     words = null;
                     dateparams = null;
-                    wordstemp = dtEndTime.ToString().Split(' ');
+                    wordstemp = dtEndTime.ToString(CultureInfo.InvariantCulture).Split(' ');
                     dateparams = wordstemp[0].Split('/');
                     UNTIL = CreateDateValue(UNTIL, dateparams);
                 }
@@ -124,7 +125,7 @@ namespace LotusToCloud
                     EventEndTime = CreateTimeValue((DateTime)objDataRow["EndTime"]);
 
                     // Retrieve the event end time for recurring events
-                    strUntilTime = CreateUntillTimeValue(dtInstEndDate);
+                    strUntilTime = CreateUntillTimeValue(dtSpecDatesRepeat != DateTime.MinValue ? dtSpecDatesRepeat : dtInstEndDate != DateTime.MinValue ? dtInstEndDate : dtEndTime);
 
                     StartDateString = (StartDateString + "T" + EventStartTime).Trim();
                     if (objDataRow["AppointmentType"].ToString() == "1")
@@ -140,7 +141,7 @@ namespace LotusToCloud
                 
                 if (!(String.IsNullOrEmpty(objDataRow["RepeatForUnit"].ToString()) ) || !(string.IsNullOrEmpty(objDataRow["RepeatUnit"].ToString())))
                 {
-                    if(!(string.IsNullOrEmpty((string)objDataRow["RepeatInterval"])))
+                    if(!(string.IsNullOrEmpty(objDataRow["RepeatInterval"].ToString())))
                     {
                         INTERVAL = objDataRow["RepeatInterval"] as string;
                     }
@@ -273,7 +274,7 @@ namespace LotusToCloud
         {
             try
             {
-                string[] timeRecived = TimeValue.ToString().Split(' ');
+                string[] timeRecived = TimeValue.ToString("M/d/yyyy h:mm:ss tt", CultureInfo.InvariantCulture).Split(' ');
                 String EventDateTime = null;
                 String hoursPart = null;
 
@@ -283,12 +284,12 @@ namespace LotusToCloud
 
                 if (AM_PM == "AM")
                 {
-                    hoursPart = hoursMin[0].ToString();
+                    hoursPart = hoursMin[0] == "12" ? "00" : hoursMin[0].ToString();
                     if (hoursPart.Length == 1)
                     {
                         hoursPart = ("0" + hoursPart).Trim();
                     }
-                    EventDateTime = (hoursPart + hoursMin[1].ToString() + hoursMin[2].ToString()).Trim();
+                    EventDateTime = (hoursPart + hoursMin[1].ToString() + hoursMin[2].ToString() + "Z").Trim();
                 }
                 else
                 {
@@ -370,7 +371,7 @@ namespace LotusToCloud
         {
             try
             {
-                string[] timeRecived = RecuranceDate.ToString().Split(' ');
+                string[] timeRecived = RecuranceDate.ToString("M/d/yyyy h:mm:ss tt", CultureInfo.InvariantCulture).Split(' ');
                 String EventDateTime = null;
                 String hoursPart = null;
 
@@ -380,7 +381,7 @@ namespace LotusToCloud
 
                 if (AM_PM == "AM")
                 {
-                    hoursPart = hoursMin[0].ToString();
+                    hoursPart = hoursMin[0] == "12" ? "00" : hoursMin[0].ToString();
                     if (hoursPart.Length == 1)
                     {
                         hoursPart = ("0" + hoursPart).Trim();
@@ -445,7 +446,7 @@ namespace LotusToCloud
 
                     }
 
-                    EventDateTime = (hoursPart + hoursMin[1].ToString() + hoursMin[2].ToString() + "Z").Trim();
+                    EventDateTime = (hoursPart + hoursMin[1].ToString() + "00Z").Trim();
                 }
 
                 return EventDateTime;
@@ -780,7 +781,7 @@ namespace LotusToCloud
                     }
                     else
                     {
-                        strBYDay = strBYDay + "," + p[0].ToString();
+                        strBYDay = strBYDay + "," + p[iDays].ToString();
                     }
                 }
 
@@ -861,7 +862,7 @@ namespace LotusToCloud
             {
                 if (!IsAllDay)
                 {
-                    RecuranceData = "DTSTART;VALUE=DATETIME:" + DTSTART + "\r\nDTEND;VALUE=DATETIME:" + DTEND + "\r\n";
+                    RecuranceData = "DTSTART;VALUE=DATE-TIME:" + DTSTART + "\r\nDTEND;VALUE=DATE-TIME:" + DTEND + "\r\n";
                 }
                 else
                 {
@@ -920,8 +921,8 @@ namespace LotusToCloud
                     }
                     else
                     {
-                        RecuranceData.Remove(RecuranceData.Length - 1, 1);
-                        RecuranceData = RecuranceData + "\r\n ";
+                        RecuranceData = RecuranceData.Remove(RecuranceData.Length - 1, 1);
+                        RecuranceData = RecuranceData + "\r\n";
                     }
                 }
 
@@ -947,7 +948,7 @@ namespace LotusToCloud
                 string strBYDAY = null;
                 string st = null;
 
-                switch (st)
+                switch (BYDAY)
                 {
                     case "Sunday":
                         strBYDAY = "SU";

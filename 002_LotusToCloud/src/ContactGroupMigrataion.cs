@@ -82,6 +82,8 @@ namespace LotusToCloud
                 {
                     return "";
                 }
+                if (mygrpEntry == null)
+                    return null;
 
                 string GrpId = "";
                 GrpId = mygrpEntry.Id.AbsoluteUri;

@@ -68,6 +68,7 @@ namespace LotusToCloud
             {
                 BulkMigrationUsrCntrl.m_objLogFile.Error("DomainNameValidationForm class -> btnOk_Click() : " + Excep.Message);
                 BulkMigrationUsrCntrl.m_objLogFile.Error("DomainNameValidationForm class -> btnOk_Click() : " + Excep.StackTrace);
+                Util.ShowAlert(MessageClass.CompanyName, MessageClass.ProductName, "The settings could not be saved: " + Excep.Message, Choice.OK, IconType.ERROR);
             }
         }
 

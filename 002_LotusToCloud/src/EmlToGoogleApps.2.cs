@@ -44,8 +44,10 @@ namespace LotusToCloud
                 entries[0].BatchData.Id = Convert.ToString(0);
 
                 Stopwatch uploadTime = Stopwatch.StartNew();
-                mailItemService.Batch(domain, NsfUserName, entries);
+                MailItemFeed feed = mailItemService.Batch(domain, NsfUserName, entries);
                 uploadTime.Stop();
+                if (feed.Entries[0].BatchData.Status.Code != 201)
+                    throw new GDataRequestException(feed.Entries[0].BatchData.Status.Reason);
                 AppsStorageEngine.Store(domain, NsfUserName, FolderName, emlContent);
 
                 m_iMailCnt++;

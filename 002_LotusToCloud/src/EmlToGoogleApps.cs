@@ -390,11 +390,18 @@ namespace LotusToCloud
             {
                 objStr = new StreamWriter(AppPath, true);
             }
-            objStr.WriteLine(m_FolderName + "," + m_MailSubject + "," + m_Kbps.ToString() + "," + m_MailSize);
+            objStr.WriteLine(csvField(m_FolderName) + "," + csvField(m_MailSubject) + "," + m_Kbps.ToString() + "," + m_MailSize);
             objStr.Close();
         }
 
       
+
+        /// <summary>A CSV field, quoted when it holds a comma, a quote or a line break.</summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static string csvField(string value)
+        {
+            return value != null && value.IndexOfAny(new char[] { ',', '"', '\r', '\n' }) >= 0 ? "\"" + value.Replace("\"", "\"\"") + "\"" : value;
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void writeToFile(string Category, string FolderName, string Subject, string UserName, string EMLFilePath, string reason, string SourceType)
@@ -404,7 +411,7 @@ namespace LotusToCloud
                 TextWriter tw = null;
                 string AppPath = null;
                 System.IO.FileInfo FI = new System.IO.FileInfo(EMLFilePath);
-                long FileSize = FI.Length;
+                long FileSize = FI.Exists ? FI.Length : 0;
 
                 AppPath = UnmigratedMailsPath(UserName,SourceType,null);
 
@@ -424,7 +431,7 @@ namespace LotusToCloud
                     tw = new StreamWriter(AppPath, true);
                 }
 
-                tw.WriteLine(Category + "," + UserName + "," + m_strMailBoxPath + "," + System.DateTime.Now.ToString() + "," + FolderName + "," + Subject + "," + EMLFilePath + "," + FileSize.ToString() + "," + reason);
+                tw.WriteLine(Category + "," + UserName + "," + csvField(m_strMailBoxPath) + "," + System.DateTime.Now.ToString() + "," + csvField(FolderName) + "," + csvField(Subject) + "," + csvField(EMLFilePath) + "," + FileSize.ToString() + "," + csvField(reason));
                 tw.Flush();
                 tw.Close();
             }

@@ -134,6 +134,7 @@ namespace LotusToCloud
                     UnmigratedDGV.Rows[index].Cells[1].Value = dtNewFilteredTable.Rows[index]["USERNAME"];
                     UnmigratedDGV.Rows[index].Cells[2].Value = dtNewFilteredTable.Rows[index]["FILENAME"];
                     UnmigratedDGV.Rows[index].Cells[3].Value = dtNewFilteredTable.Rows[index]["ERRORCOUNT"];
+                    UnmigratedDGV.Rows[index].Cells[4].Value = dtNewFilteredTable.Rows[index]["ID"];
                 }
                 UnmigratedDGV.Columns[0].Width = 20;
             }
@@ -156,7 +157,7 @@ namespace LotusToCloud
                     resumeDataGrid.Rows.Add();
                     resumeDataGrid.Rows[index].Cells[1].Value = dtNewFilteredTable.Rows[index]["USERNAME"];
                     resumeDataGrid.Rows[index].Cells[2].Value = dtNewFilteredTable.Rows[index]["FILENAME"];
-                    resumeDataGrid.Rows[index].Cells[4].Value = dtNewFilteredTable.Rows[index]["USERID"];
+                    resumeDataGrid.Rows[index].Cells[4].Value = dtNewFilteredTable.Rows[index]["ID"];
                     
                 }
                 resumeDataGrid.Columns[0].Width = 20;
@@ -250,6 +251,9 @@ namespace LotusToCloud
             catch (Exception objException)
             {                
                 m_objLogFile.Error("JobList -> btn_Unmigrate_Click" +objException.Message + objException.StackTrace);
+                if (m_objStatusReport != null)
+                    m_objStatusReport.btnOk.Enabled = true;
+                Util.ShowAlert(MessageClass.CompanyName, MessageClass.ProductName, "Migration to Google Apps failed: " + objException.Message, Choice.OK, IconType.ERROR);
             }
         }
 
@@ -411,6 +415,9 @@ namespace LotusToCloud
             catch (Exception objException)
             {
                 m_objLogFile.Error("JobList -> btn_Unmigrate_Click" + objException.Message + objException.StackTrace);
+                if (m_objStatusReport != null)
+                    m_objStatusReport.btnOk.Enabled = true;
+                Util.ShowAlert(MessageClass.CompanyName, MessageClass.ProductName, "Migration to Google Apps failed: " + objException.Message, Choice.OK, IconType.ERROR);
             }
         }
 
@@ -492,7 +499,7 @@ namespace LotusToCloud
                         for (int i = 0; i < actualValue.Length; i++)
                             toBePainted += "*";
 
-                    g.DrawString(toBePainted, base.Font, new SolidBrush(Color.Black), e.CellBounds);
+                    g.DrawString(toBePainted, base.Font, Brushes.Black, e.CellBounds);
 
                     e.Handled = true;
                 }
@@ -544,7 +551,7 @@ namespace LotusToCloud
                         for (int i = 0; i < actualValue.Length; i++)
                             toBePainted += "*";
 
-                    g.DrawString(toBePainted, base.Font, new SolidBrush(Color.Black), e.CellBounds);
+                    g.DrawString(toBePainted, base.Font, Brushes.Black, e.CellBounds);
 
                     e.Handled = true;
                 }

@@ -91,10 +91,10 @@ namespace LotusToCloud
             m_Mode = "";
             this.GetDupCountEvent = null;
 
-            ThreadPool.SetMaxThreads(MAX_THREAD, MAX_THREAD);
-
             string ss = System.Configuration.ConfigurationManager.AppSettings.Get("MAX_THREAD");
             MAX_THREAD = int.Parse(ss);
+
+            ThreadPool.SetMaxThreads(MAX_THREAD, MAX_THREAD);
             m_strNSFName = p_strNSFName;
             this.m_ExportFilter = ExportFilter;
             m_LotusNotesVer = readRegistry();
@@ -308,12 +308,12 @@ namespace LotusToCloud
 
                             count++;
                             DateTime m_CurrentItemDate = DateTime.MinValue;
-                            if (FolderView.Name.ToLower() == "sent")
+                            if (f_strFolderName.ToLower() == "sent")
                             {
                                 if (!MailDoc.GetItemValue("PostedDate")[0].Equals(System.DBNull.Value))
                                 {
                                     if (!string.IsNullOrEmpty(MailDoc.GetItemValue("PostedDate")[0].ToString()))
-                                        m_CurrentItemDate = (DateTime)MailDoc.GetItemValue("PostedDate")[0];
+                                        m_CurrentItemDate = readHeaderDateValues(MailDoc, "PostedDate");
                                     else
                                         m_CurrentItemDate = DateTime.MinValue;
                                 }
@@ -323,7 +323,7 @@ namespace LotusToCloud
                                     if (!MailDoc.GetItemValue("DeliveredDate")[0].Equals(System.DBNull.Value))
                                     {
                                         if (!string.IsNullOrEmpty(MailDoc.GetItemValue("DeliveredDate")[0].ToString()))
-                                            m_CurrentItemDate = (DateTime)MailDoc.GetItemValue("DeliveredDate")[0];
+                                            m_CurrentItemDate = readHeaderDateValues(MailDoc, "DeliveredDate");
                                         else
                                             m_CurrentItemDate = DateTime.MinValue;
                                     }
@@ -334,7 +334,7 @@ namespace LotusToCloud
                                 if (!MailDoc.GetItemValue("DeliveredDate")[0].Equals(System.DBNull.Value))
                                 {
                                     if (!string.IsNullOrEmpty(MailDoc.GetItemValue("DeliveredDate")[0].ToString()))
-                                        m_CurrentItemDate = (DateTime)MailDoc.GetItemValue("DeliveredDate")[0];
+                                        m_CurrentItemDate = readHeaderDateValues(MailDoc, "DeliveredDate");
                                     else
                                         m_CurrentItemDate = DateTime.MinValue;
                                 }
@@ -353,11 +353,11 @@ namespace LotusToCloud
 
                             NotesDocument temp = MailDoc;
                             MailDoc = FolderView.GetNextDocument(MailDoc);
+                            Marshal.ReleaseComObject(temp);
                             if (MailDoc == null)
                             {
                                 break;
                             }
-                            Marshal.ReleaseComObject(temp);
                         }
 
                     }
@@ -538,7 +538,7 @@ namespace LotusToCloud
                                                     if (!MailDoc.GetItemValue("DeliveredDate")[0].Equals(System.DBNull.Value))
                                                     {
                                                         if (!string.IsNullOrEmpty(MailDoc.GetItemValue("DeliveredDate")[0].ToString()))
-                                                            MigrationDate = (DateTime)MailDoc.GetItemValue("DeliveredDate")[0];
+                                                            MigrationDate = readHeaderDateValues(MailDoc, "DeliveredDate");
                                                         else
                                                             MigrationDate = DateTime.MinValue;
                                                     }
@@ -556,6 +556,7 @@ namespace LotusToCloud
                                                 }
                                                 NotesDocument temp = MailDoc;
                                                 MailDoc = cView.GetNextDocument(MailDoc);
+                                                Marshal.ReleaseComObject(temp);
 
                                                 m_ValidItemsCount++;
 
@@ -563,7 +564,6 @@ namespace LotusToCloud
                                                 {
                                                     break;
                                                 }
-                                                Marshal.ReleaseComObject(temp);
                                             }
                                         }
                                         catch (Exception ins)
@@ -614,16 +614,6 @@ namespace LotusToCloud
                                     m_EachMailItems = null;
                                 }
                             }
-                            if (MailDoc != null)
-                                Marshal.ReleaseComObject(MailDoc);
-                            MailDoc = null;
-                            if (cView != null)
-                            {
-                                Marshal.ReleaseComObject(cView);
-                                Marshal.ReleaseComObject(eachview);
-                            }
-
-                            cView = null;
                         }
 
                     }
@@ -632,6 +622,19 @@ namespace LotusToCloud
                         m_objLogFile.Error("NsfReader class -> accessOtherFolders() : foreach loop :" + ex.Message);
                         m_objLogFile.Error("NsfReader class -> accessOtherFolders() : foreach loop :" + ex.StackTrace);
 
+                    }
+                    finally
+                    {
+                        if (MailDoc != null)
+                            Marshal.ReleaseComObject(MailDoc);
+                        MailDoc = null;
+                        if (cView != null)
+                        {
+                            Marshal.ReleaseComObject(cView);
+                            Marshal.ReleaseComObject(eachview);
+                        }
+
+                        cView = null;
                     }
                 }
 
@@ -913,8 +916,10 @@ namespace LotusToCloud
                           AccessMailDoc.NoteID, m_strNSFFilePath, FolderName);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                m_objLogFile.Error("NsfReader class -> accessAllMailProperties() : " + ex.Message);
+                m_objLogFile.Error("NsfReader class -> accessAllMailProperties() : " + ex.StackTrace);
             }
         }
         private string resolveCNNames(string p_address)
@@ -1031,7 +1036,7 @@ namespace LotusToCloud
             DateTime returnDate = DateTime.MinValue;
             if (!p_accessMailDoc.GetItemValue(p_fieldName)[0].Equals(System.DBNull.Value))
             {
-                if (!string.IsNullOrEmpty(p_accessMailDoc.GetItemValue(p_fieldName)[0].ToString()))
+                if (!string.IsNullOrEmpty(p_accessMailDoc.GetItemValue(p_fieldName)[0].ToString()) && p_accessMailDoc.GetItemValue(p_fieldName)[0] is DateTime)
                     returnDate = (DateTime)p_accessMailDoc.GetItemValue(p_fieldName)[0];
                 else
                     returnDate = DateTime.MinValue;
@@ -1131,7 +1136,7 @@ namespace LotusToCloud
 
         private string checkForCanonicalNames(string From)
         {
-            if (From.Contains("CN="))
+            if (From != null && From.Contains("CN="))
             {
                 From = RemoveCNValue(From);
             }
@@ -1383,7 +1388,7 @@ namespace LotusToCloud
 
                             TotalAttSize = TotalAttSize + arrLen;
                             obj_chmail.AddFileAttachment(f_arrLstOfAttachments[i].ToString());
-                            if (AttchmentBlocked.ToUpper().Contains(strAttachExtn.ToUpper()))
+                            if (Array.IndexOf(AttchmentBlocked.ToUpper().Split(','), strAttachExtn.ToUpper()) >= 0)
                             {
                                 IsPath = true;
                             }
@@ -1625,6 +1630,7 @@ namespace LotusToCloud
                     versionName = rkRootKey.GetValue(s).ToString();
                     break;
                 }
+                rkRootKey.Close();
             }
             catch (Exception e)
             {

@@ -72,7 +72,14 @@ namespace LotusToCloud
                                         {
                                             string s = ((object[])_DocCalendar.GetItemValue("StartDate"))[0].ToString();
                                             string[] ss = s.Split('-');
-                                            dtReceivedOn = new DateTime(Convert.ToInt32(ss[0]), Convert.ToInt32(ss[1]), Convert.ToInt32(ss[2]));
+                                            try
+                                            {
+                                                dtReceivedOn = new DateTime(Convert.ToInt32(ss[0]), Convert.ToInt32(ss[1]), Convert.ToInt32(ss[2]));
+                                            }
+                                            catch (Exception exStartDate)
+                                            {
+                                                m_objLogFile.Error("[Calendar While Loop] StartDate " + s + " ::" + exStartDate.Message);
+                                            }
                                         }
 
                                     }
@@ -96,10 +103,10 @@ namespace LotusToCloud
 
                             _DocCalendar = _CalendarView.GetNextDocument(_DocCalendar);
 
+                            Marshal.ReleaseComObject(_notes11);
+
                             if (_DocCalendar == null)
                                 break;
-
-                            Marshal.ReleaseComObject(_notes11);
 
                             index++;
 

@@ -211,7 +211,7 @@ namespace LotusToCloud
                     //----------------
                     if (_ContactsTempDoc != null)
                     {
-                        GoogleContacts = GetGoogleContacts(UserEmail, NsfPassword);
+                        GoogleContacts = GetGoogleContacts(UserEmail, p_Password);
                     }
                     //----------------
                
@@ -598,9 +598,9 @@ namespace LotusToCloud
                                         _docIdList.Add(_ContactsDoc.NoteID);
                                         Domino.NotesDocument _tempDoc = _ContactsDoc;
                                         _ContactsDoc = _ContactsView.GetNextDocument(_ContactsDoc);
+                                        Marshal.ReleaseComObject(_tempDoc);
                                         if (_ContactsDoc == null)
                                             break;
-                                        Marshal.ReleaseComObject(_tempDoc);
                                         i++;
                                     }
                             }

@@ -72,11 +72,12 @@ namespace LotusToCloud
                         }
                     }
                 }
-                AppsStorageEngine.UpdateUserLog(userName, sourceType, "0", skippedItems, migratediItems, failedItems.ToString(), "DONE");
+                AppsStorageEngine.UpdateUserLog(userName, sourceType, totalItems, skippedItems, migratediItems, failedItems.ToString(), "DONE");
             }
             catch (Exception ex)
             {
                 m_objLogFile.Error("Resume -> Migrate ->" + ex.Message + ex.StackTrace);
+                throw;
             }
         }
     }

@@ -39,6 +39,7 @@ namespace LotusToCloud
             {
                 info.AddValue("IsDemoVersion", b_isDemoVer);
                 info.AddValue("MigrationOptionSelected", strMigrationOptionSel);
+                info.AddValue("MailSelected", b_MailSelected);
                 info.AddValue("Email_DeletedItems", b_Email_DeletedItems);
                 info.AddValue("Email_SentItems", b_Email_SentItems);
                 info.AddValue("Email_ReceivedOn_From", dt_Email_ReceivedOn_From);
@@ -63,6 +64,7 @@ namespace LotusToCloud
             {
                 b_isDemoVer = (Boolean)info.GetValue("IsDemoVersion", typeof(bool));
                 strMigrationOptionSel = (string)info.GetValue("MigrationOptionSelected", typeof(string));
+                b_MailSelected = (bool)info.GetValue("MailSelected", typeof(bool));
                 DomainName = (string)info.GetValue("DomainName", typeof(string));
                 b_Email_DeletedItems = (bool)info.GetValue("Email_DeletedItems", typeof(bool));
                 b_Email_SentItems = (bool)info.GetValue("Email_SentItems", typeof(bool));
@@ -77,6 +79,7 @@ namespace LotusToCloud
             {
                 m_objLogFile.Error("SerializeFilterObject -> SerializeFilterObject() [Deserialization]: " + ex.Message);
                 m_objLogFile.Error("Stack Strace :: "+ex.StackTrace);
+                throw;
             }
         }
 

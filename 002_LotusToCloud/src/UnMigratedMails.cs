@@ -3,6 +3,7 @@ using System.Configuration;
 using System.IO;
 using System.Windows.Forms;
 using Google.GData.Apps.Migration;
+using Google.GData.Client;
 using PrinoVex.Gadgets;
 using QUARENOR.Migration.BL;
 using QUARENOR.Migration.Cloud;
@@ -53,7 +54,9 @@ namespace LotusToCloud
                     {
                         MailItemEntry[] entries = { new MailItemEntry() };
                         entries[0].Rfc822Msg = new Rfc822MsgElement(File.ReadAllText(emlPath));
-                        mailItemService.Batch(p_domain, p_UserName, entries);
+                        MailItemFeed feed = mailItemService.Batch(p_domain, p_UserName, entries);
+                        if (feed.Entries[0].BatchData.Status.Code != 201)
+                            throw new GDataRequestException(feed.Entries[0].BatchData.Status.Reason);
                         File.Delete(emlPath);
                         uploaded++;
                     }

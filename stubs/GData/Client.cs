@@ -33,6 +33,14 @@ namespace Google.GData.Client
     public class GDataBatchEntryData
     {
         public string Id { get; set; }
+        public GDataBatchStatus Status { get; set; }
+    }
+
+    /// <summary>What the server answered for one entry of a batch: 201 when it was created.</summary>
+    public class GDataBatchStatus
+    {
+        public int Code { get; set; }
+        public string Reason { get; set; }
     }
 
     public class AtomEntry

@@ -235,7 +235,10 @@ namespace Google.GData.Apps.Migration
 
         public MailItemService(string domain, string application) : base(application) { }
 
-        /// <summary>Keeps each mail item in the user's mail folder, its labels and properties above its message.</summary>
+        /// <summary>
+        /// Keeps each mail item in the user's mail folder, its labels and properties above its message; as the
+        /// server does, an entry it refuses (an empty message) gets its error status in the returned feed.
+        /// </summary>
         public MailItemFeed Batch(string domain, string user, MailItemEntry[] entries)
         {
             lock (s_Lock)
@@ -243,7 +246,13 @@ namespace Google.GData.Apps.Migration
                 string folder = StandIn.UserFolder(user.Contains("@") ? user : user + "@" + domain, "mail");
                 foreach (MailItemEntry entry in entries)
                 {
-                    if (entry.Rfc822Msg == null || string.IsNullOrEmpty(entry.Rfc822Msg.Value)) throw new GDataRequestException("Bad Request: empty rfc822Msg");
+                    entry.BatchData = entry.BatchData ?? new GDataBatchEntryData();
+                    if (entry.Rfc822Msg == null || string.IsNullOrEmpty(entry.Rfc822Msg.Value))
+                    {
+                        entry.BatchData.Status = new GDataBatchStatus { Code = 400, Reason = "Bad Request: empty rfc822Msg" };
+                        continue;
+                    }
+                    entry.BatchData.Status = new GDataBatchStatus { Code = 201, Reason = "Created" };
                     string head = string.Concat(entry.Labels.Select(label => "X-GApps-Label: " + label.LabelName + "\r\n"))
                         + string.Concat(entry.MailItemProperties.Select(property => "X-GApps-Property: " + property.Value + "\r\n"));
                     File.WriteAllText(Path.Combine(folder, (Directory.GetFiles(folder, "*.eml").Length + 1) + ".eml"), head + entry.Rfc822Msg.Value);
