@@ -1,6 +1,6 @@
 #!/usr/bin/env bash
 # Starts MariaDB for QUARENOR on this machine: its own data folder (.db), loopback only on port 3307,
-# sql_mode=MSSQL and lower_case_table_names=1; loads 001_QUARENOR/src/schema.sql when the database is new.
+# sql_mode=MSSQL and lower_case_table_names=1; loads QUARENOR/src/schema.sql when the database is new.
 #   scripts/db.sh          start (if not running) and load the schema once
 #   scripts/db.sh --reset  start, then drop the database and load the schema again (the tests use it)
 #   scripts/db.sh stop     stop the server this script started
@@ -28,5 +28,5 @@ fi
 [ "$1" = --reset ] && sql -e "DROP DATABASE IF EXISTS quarenor"
 if [ -z "$(sql -N -e "SHOW DATABASES LIKE 'quarenor'")" ]; then
   sql -e "CREATE DATABASE quarenor; CREATE USER IF NOT EXISTS 'quarenor'@'127.0.0.1' IDENTIFIED BY 'quarenor'; GRANT ALL ON quarenor.* TO 'quarenor'@'127.0.0.1';"
-  sql quarenor < "$root/001_QUARENOR/src/schema.sql"
+  sql quarenor < "$root/QUARENOR/src/schema.sql"
 fi

@@ -4,8 +4,8 @@
 set -e
 root=$(cd "$(dirname "$0")/.." && pwd)
 bash "$root/scripts/db.sh"
-dotnet build "$root/002_LotusToCloud/LotusToCloud.csproj" -nologo -v q >/dev/null
-cd "$root/002_LotusToCloud/bin/Debug/net48"
+dotnet build "$root/LotusToCloud/LotusToCloud.csproj" -nologo -v q >/dev/null
+cd "$root/LotusToCloud/bin/Debug/net48"
 if [ -z "$DISPLAY" ]; then
   exec env LANG=en_US.UTF-8 xvfb-run -a mono LotusToCloud.exe
 fi
