@@ -11,14 +11,14 @@ namespace FolderTracking
         log4net.ILog log = log4net.LogManager.GetLogger("");
         PrinoVex.Archiving.Engine.DataAccessLayer Dal;
 
-        internal void AddFolderCall(string UserName, string SourceObjectName, string GApssLabelName)
+        internal void AddFolderCall(string UserName, string SourceObjectName, string GAppsLabelName)
         {
             try
             {
                 connectToDatabase();
-                string[] strRetTableName = { "GAPPSUSERNAME", "SOURCEOBJECTNAME", "GAPPSLABELNAME" };
-                string[] strFieldNames = { UserName, SourceObjectName, GApssLabelName };
-                Dal.CreateRecord(TableNames.FolderHistoryTable, strRetTableName, strFieldNames);
+                string[] FieldNames = { "GAPPSUSERNAME", "SOURCEOBJECTNAME", "GAPPSLABELNAME" };
+                string[] FieldVals = { UserName, SourceObjectName, GAppsLabelName };
+                Dal.CreateRecord(TableNames.FolderHistoryTable, FieldNames, FieldVals);
             }
             catch (Exception exx)
             {
@@ -26,19 +26,17 @@ namespace FolderTracking
             }
         }
 
-        internal bool IsDuplicateFolder(string UserName, string SourceObjectName, string GApssLabelName)
+        internal bool IsDuplicateFolder(string UserName, string SourceObjectName, string GAppsLabelName)
         {
             DataTable dt;
             DataSet ds;
-            string[] colnames;
             string strwhere;
             try
             {
                 connectToDatabase();
-                string[] FldNames = { "[ID]" };
-                colnames = FldNames;
-                strwhere = "[GAPPSUSERNAME]='" + EscapeSql(UserName) + "' and [SOURCEOBJECTNAME]='" + EscapeSql(SourceObjectName) + "' and [GAPPSLABELNAME]='" + EscapeSql(GApssLabelName) + "'";
-                ds = Dal.ReadRecord(TableNames.FolderHistoryTable, colnames, strwhere);
+                string[] FieldNames = { "[ID]" };
+                strwhere = "[GAPPSUSERNAME]='" + EscapeSql(UserName) + "' and [SOURCEOBJECTNAME]='" + EscapeSql(SourceObjectName) + "' and [GAPPSLABELNAME]='" + EscapeSql(GAppsLabelName) + "'";
+                ds = Dal.ReadRecord(TableNames.FolderHistoryTable, FieldNames, strwhere);
                 dt = ds.Tables[0];
                 if (dt.Rows.Count > 0)
                 {

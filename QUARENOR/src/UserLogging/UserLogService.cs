@@ -28,14 +28,14 @@ namespace UserLogging
             return UserLogId;
         }
 
-        internal void AddFolderCall(string UserName, string SourceObjectName, string GApssLabelName)
+        internal void AddFolderCall(string UserName, string SourceObjectName, string GAppsLabelName)
         {
             try
             {
                 connectToDatabase();
-                string[] strRetTableName = { "GAPPSUSERNAME", "SOURCEOBJECTNAME", "GAPPSLABELNAME" };
-                string[] strFieldNames = { UserName, SourceObjectName, GApssLabelName };
-                Dal.CreateRecord(TableNames.FolderHistoryTable, strRetTableName, strFieldNames);
+                string[] FieldNames = { "GAPPSUSERNAME", "SOURCEOBJECTNAME", "GAPPSLABELNAME" };
+                string[] FieldVals = { UserName, SourceObjectName, GAppsLabelName };
+                Dal.CreateRecord(TableNames.FolderHistoryTable, FieldNames, FieldVals);
             }
             catch (Exception exx)
             {
@@ -60,13 +60,13 @@ namespace UserLogging
             return ds.Tables.Count > 0 ? ds.Tables[0] : null;
         }
 
-        internal DataTable GetUserLogByFile(string DomainName, string UserName)
+        internal DataTable GetUserLogByFile(string UserName, string FileName)
         {
             DataSet ds = new DataSet();
             try
             {
                 string[] FieldNames = { "[USERNAME]", "[USERID]", "[FILENAME]", "[EMAILCOUNT]", "[CONTACTSCOUNT]", "[CALENDARCOUNT]", "[ERRORCOUNT]", "[STATUS]", "[ID]" };
-                string ConditionText = "[USERNAME]='" + EscapeSql(DomainName) + "' AND FILENAME='" + UserName.Replace("'", "''") + "'";
+                string ConditionText = "[USERNAME]='" + EscapeSql(UserName) + "' AND FILENAME='" + FileName.Replace("'", "''") + "'";
                 connectToDatabase();
                 ds = Dal.ReadRecord(TableNames.UserLogTable, FieldNames, ConditionText);
             }
@@ -133,7 +133,6 @@ namespace UserLogging
             string UserID = "";
             DataTable dt;
             bool res = false;
-            string[] FieldNames, FieldVals;
             try
             {
                 dt = getUserID(DomainName, UserName);
@@ -144,10 +143,8 @@ namespace UserLogging
                 else
                 {
                     
-                    string[] FldNames = { "DOMAIN", "USERNAME", "CREATEDON", "MACHINENAME" };
-                    FieldNames = FldNames;
-                    string[] FldVals = { DomainName, UserName, DateTime.Now.ToString(), Environment.MachineName };
-                    FieldVals = FldVals;
+                    string[] FieldNames = { "DOMAIN", "USERNAME", "CREATEDON", "MACHINENAME" };
+                    string[] FieldVals = { DomainName, UserName, DateTime.Now.ToString(), Environment.MachineName };
                     res = Dal.CreateRecord(TableNames.UserTable, FieldNames, FieldVals);
                     if (res)
                     {
@@ -169,7 +166,7 @@ namespace UserLogging
             return UserID;
         }
 
-        internal bool IncrementUserLogCounts(string UserName, string FileName, string LogID, string MessageCount, string PageCount, string ContactsCount, string ErrorCount, string Status)
+        internal bool IncrementUserLogCounts(string UserName, string FileName, string LogID, string MessageCount, string CalendarCount, string ContactsCount, string ErrorCount, string Status)
         {
             bool res = false;
             string QryString = "";
@@ -181,9 +178,9 @@ namespace UserLogging
                 {
                     MessageCount = "0";
                 }
-                if (String.IsNullOrEmpty(PageCount))
+                if (String.IsNullOrEmpty(CalendarCount))
                 {
-                    PageCount = "0";
+                    CalendarCount = "0";
                 }
                 if (String.IsNullOrEmpty(ContactsCount))
                 {
@@ -195,7 +192,7 @@ namespace UserLogging
                 }
                 string Condition = "[ID]=" + LogID;
                 Condition += " AND [USERNAME]='" + EscapeSql(UserName) + "' AND FILENAME='" + FileName.Replace("'", "''") + "'";
-                if (PageCount == null || ContactsCount == null)
+                if (CalendarCount == null || ContactsCount == null)
                 {
                     QryString = "UPDATE " + TableNames.UserLogTable + " SET [EMAILCOUNT] = [EMAILCOUNT] + " +
                     MessageCount +
@@ -203,7 +200,7 @@ namespace UserLogging
                 }
                 else
                 {
-                    QryString = "UPDATE " + TableNames.UserLogTable + " SET [EMAILCOUNT] = [EMAILCOUNT] + " + MessageCount + " , [CONTACTSCOUNT] = [CONTACTSCOUNT] + " + ContactsCount + " , [CALENDARCOUNT] = [CALENDARCOUNT] + " + PageCount +
+                    QryString = "UPDATE " + TableNames.UserLogTable + " SET [EMAILCOUNT] = [EMAILCOUNT] + " + MessageCount + " , [CONTACTSCOUNT] = [CONTACTSCOUNT] + " + ContactsCount + " , [CALENDARCOUNT] = [CALENDARCOUNT] + " + CalendarCount +
                     " , [ERRORCOUNT] = " + ErrorCount + " , [STATUS]= '" + EscapeSql(Status) + "' WHERE " + Condition;
                 }
                 res = Dal.ExecuteQuery(new StringBuilder(QryString));
@@ -215,19 +212,16 @@ namespace UserLogging
             return res;
         }
 
-        internal bool UpdateUserLogCounts(string LogID, string MessageCount, string CalenderCount, string ContactsCount, string ErrorCount, string Status)
+        internal bool UpdateUserLogCounts(string LogID, string MessageCount, string CalendarCount, string ContactsCount, string ErrorCount, string Status)
         {
             bool res = false;
-            string[] strRetFieldName, strFieldValues;
             try
             {
                 connectToDatabase();
-                string[] FldNames = { "[EMAILCOUNT]", "[CONTACTSCOUNT]", "[CALENDARCOUNT]", "[ERRORCOUNT]", "[STATUS]" };
-                strRetFieldName = FldNames;
-                string[] FldVals = { MessageCount, ContactsCount, CalenderCount, ErrorCount, Status };
-                strFieldValues = FldVals;
+                string[] FieldNames = { "[EMAILCOUNT]", "[CONTACTSCOUNT]", "[CALENDARCOUNT]", "[ERRORCOUNT]", "[STATUS]" };
+                string[] FieldVals = { MessageCount, ContactsCount, CalendarCount, ErrorCount, Status };
                 string Condition = "[ID]=" + LogID;
-                res = Dal.UpdateRecord(TableNames.UserLogTable, strRetFieldName, strFieldValues, Condition);
+                res = Dal.UpdateRecord(TableNames.UserLogTable, FieldNames, FieldVals, Condition);
             }
             catch (Exception exx)
             {
@@ -241,14 +235,12 @@ namespace UserLogging
         {
             DataSet ds;
             DataTable dt = new DataTable();
-            string[] colnames;
             string strwhere;
             try
             {
-                string[] FldNames = { "[USERID]" };
-                colnames = FldNames;
+                string[] FieldNames = { "[USERID]" };
                 strwhere = "[USERNAME]='" + EscapeSql(UserName) + "' and [DOMAIN]='" + EscapeSql(DomainName) + "'";
-                ds = Dal.ReadRecord(TableNames.UserTable, colnames, strwhere);
+                ds = Dal.ReadRecord(TableNames.UserTable, FieldNames, strwhere);
                 dt = ds.Tables[0];
             }
             catch (Exception exx)
@@ -263,24 +255,24 @@ namespace UserLogging
         {
             DataSet ds;
             DataTable dt = new DataTable();
-            string time = "0";
-            string[] FieldName1 = { "[COLNAME]" };
+            string PolicyCount = "0";
+            string[] FieldNames = { "[COLNAME]" };
             string ConditionVal = "1";
             try
             {
                 connectToDatabase();
-                ds = Dal.ReadRecord(TableNames.PolicyTable, FieldName1, ConditionVal);
+                ds = Dal.ReadRecord(TableNames.PolicyTable, FieldNames, ConditionVal);
                 dt = ds.Tables[0];
                 if (dt != null && dt.Rows.Count > 0)
                 {
-                    time = dt.Rows[0][0].ToString();
+                    PolicyCount = dt.Rows[0][0].ToString();
                 }
             }
             catch (Exception exx)
             {
                 log.Error("Initiate -> GetUserPolicyCount ->" + exx.StackTrace + exx.Message);
             }
-            return time;
+            return PolicyCount;
         }
         
         private void connectToDatabase()

@@ -27,43 +27,42 @@ namespace QUARENOR.Migration.Cloud
         {
             string generatedHashCode = String.Empty;
             Store objStore = null;
-            string argID = String.Empty;
+            string tableSuffix = String.Empty;
             string tableName = "";
             int maxCol;
             string querySearch = "";
             DataTable dtHashes;
-            DataSet dsubUserLog;
-            StringBuilder arg3 = new StringBuilder();
-            int rowsAffected = 0;
-            bool returnValue;
+            DataSet dsHashes;
+            StringBuilder condition = new StringBuilder();
+            int matchCount = 0;
             try
             {
 
                 objStore = new Store();
 
                 generatedHashCode = objStore.ComputeHashCode(gAppsUserName, labelName, emlContent);
-                argID = generatedHashCode.Substring(generatedHashCode.Length - 1);
-                tableName = "TBL_" + argID;
+                tableSuffix = generatedHashCode.Substring(generatedHashCode.Length - 1);
+                tableName = "TBL_" + tableSuffix;
                 connectToDatabase();
                 maxCol = Convert.ToInt32(ConfigurationManager.AppSettings["MaxColLimit"].ToString());
                 for (int i = 0; i <= maxCol; i++)
                 {
                     if (i == maxCol)
                     {
-                        arg3.Append("COL_" + i + "='" + generatedHashCode + "'");
+                        condition.Append("COL_" + i + "='" + generatedHashCode + "'");
                     }
                     else
                     {
-                        arg3.Append("COL_" + i + "='" + generatedHashCode + "' or ");
+                        condition.Append("COL_" + i + "='" + generatedHashCode + "' or ");
                     }
                 }
-                querySearch = "SELECT COUNT(*) FROM " + tableName + " WHERE " + arg3.ToString();
-                dsubUserLog = m_DBProviderObj.ExecuteRead(new StringBuilder(querySearch));
-                dtHashes = dsubUserLog.Tables[0];
+                querySearch = "SELECT COUNT(*) FROM " + tableName + " WHERE " + condition.ToString();
+                dsHashes = m_DBProviderObj.ExecuteRead(new StringBuilder(querySearch));
+                dtHashes = dsHashes.Tables[0];
                 if (dtHashes.Rows.Count > 0)
                 {
-                    rowsAffected = Convert.ToInt32(dtHashes.Rows[0][0].ToString());
-                    if (rowsAffected > 0)
+                    matchCount = Convert.ToInt32(dtHashes.Rows[0][0].ToString());
+                    if (matchCount > 0)
                     {
                         return true;
                     }
@@ -76,10 +75,9 @@ namespace QUARENOR.Migration.Cloud
             catch (Exception ex)
             {
                 m_objLog4Net.Error("Duplicate -> IsDupMail ->" + ex.StackTrace + ex.Message);
-                returnValue = false;
-                return returnValue;
+                return false;
             }
-            return returnValue = false; ;
+            return false;
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
@@ -87,43 +85,42 @@ namespace QUARENOR.Migration.Cloud
         {
             string generatedHashCode = String.Empty;
             Store objStore = null;
-            string argID = String.Empty;
+            string tableSuffix = String.Empty;
             string tableName = "";
             int maxCol;
             string querySearch = "";
             DataTable dtHashes;
-            DataSet dsubUserLog;
-            StringBuilder arg3 = new StringBuilder();
-            int rowsAffected = 0;
-            bool returnValue;
+            DataSet dsHashes;
+            StringBuilder condition = new StringBuilder();
+            int matchCount = 0;
             try
             {
 
                 objStore = new Store();
                 content = content + gAppsUserName;
                 generatedHashCode = objStore.createMD5Hash(content);
-                argID = generatedHashCode.Substring(generatedHashCode.Length - 1);
-                tableName = "TBL_" + argID;
+                tableSuffix = generatedHashCode.Substring(generatedHashCode.Length - 1);
+                tableName = "TBL_" + tableSuffix;
                 connectToDatabase();
                 maxCol = Convert.ToInt32(ConfigurationManager.AppSettings["MaxColLimit"].ToString());
                 for (int i = 0; i <= maxCol; i++)
                 {
                     if (i == maxCol)
                     {
-                        arg3.Append("COL_" + i + "='" + generatedHashCode + "'");
+                        condition.Append("COL_" + i + "='" + generatedHashCode + "'");
                     }
                     else
                     {
-                        arg3.Append("COL_" + i + "='" + generatedHashCode + "' or ");
+                        condition.Append("COL_" + i + "='" + generatedHashCode + "' or ");
                     }
                 }
-                querySearch = "SELECT COUNT(*) FROM " + tableName + " WHERE " + arg3.ToString();
-                dsubUserLog = m_DBProviderObj.ExecuteRead(new StringBuilder(querySearch));
-                dtHashes = dsubUserLog.Tables[0];
+                querySearch = "SELECT COUNT(*) FROM " + tableName + " WHERE " + condition.ToString();
+                dsHashes = m_DBProviderObj.ExecuteRead(new StringBuilder(querySearch));
+                dtHashes = dsHashes.Tables[0];
                 if (dtHashes.Rows.Count > 0)
                 {
-                    rowsAffected = Convert.ToInt32(dtHashes.Rows[0][0].ToString());
-                    if (rowsAffected > 0)
+                    matchCount = Convert.ToInt32(dtHashes.Rows[0][0].ToString());
+                    if (matchCount > 0)
                     {
                         return true;
                     }
@@ -136,10 +133,9 @@ namespace QUARENOR.Migration.Cloud
             catch (Exception ex)
             {
                 m_objLog4Net.Error("Duplicate -> IsDupMail ->" + ex.StackTrace + ex.Message);
-                returnValue = false;
-                return returnValue;
+                return false;
             }
-            return returnValue = false; ;
+            return false;
         }
 
         #endregion

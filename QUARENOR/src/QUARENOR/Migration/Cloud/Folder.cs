@@ -28,7 +28,7 @@ namespace QUARENOR.Migration.Cloud
                 connectToDatabase();
                 string[] columns = { "GAPPSUSERNAME", "SOURCEOBJECTNAME", "GAPPSLABELNAME" };
                 string[] data = { gAppsUserName, sourceType, gAppsLabelName };
-                bool returnValue = m_DBProviderObj.CreateRecord(MessageClass.FolderTabName, columns, data);
+                m_DBProviderObj.CreateRecord(MessageClass.FolderTabName, columns, data);
             }
             catch (Exception ex)
             {
@@ -39,7 +39,7 @@ namespace QUARENOR.Migration.Cloud
         internal bool IsDuplicateFolder(string gAppsUserName, string sourceType, string gAppsLabelName)
         {
             DataTable dataTable;
-            DataSet dsubUserLog;
+            DataSet dsFolder;
             string[] columns;
             string condition;
             try
@@ -49,8 +49,8 @@ namespace QUARENOR.Migration.Cloud
                
                     condition = "[GAPPSUSERNAME]='" + EscapeSql(gAppsUserName) + "' and [SOURCEOBJECTNAME]='" + EscapeSql(sourceType) +  "' and [GAPPSLABELNAME]='" + EscapeSql(gAppsLabelName) + "'";
                 
-                dsubUserLog = m_DBProviderObj.ReadRecord(MessageClass.FolderTabName, columns, condition);
-                dataTable = dsubUserLog.Tables[0];
+                dsFolder = m_DBProviderObj.ReadRecord(MessageClass.FolderTabName, columns, condition);
+                dataTable = dsFolder.Tables[0];
                 if (dataTable.Rows.Count > 0)
                     return true;
             }

@@ -46,9 +46,9 @@ namespace QUARENOR.Migration.Cloud
             try
             {
                 connectToDatabase();
-                string[] columns = { "GAPPSUSERNAME", "SOURCEOBJECTNAME", "GAPPSLABEL" + "NAME" };
+                string[] columns = { "GAPPSUSERNAME", "SOURCEOBJECTNAME", "GAPPSLABELNAME" };
                 string[] data = { gAppsUserName, sourceType, gAppsLabelName };
-                bool returnValue = m_DBProviderObj.CreateRecord(MessageClass.FolderTabName, columns, data);
+                m_DBProviderObj.CreateRecord(MessageClass.FolderTabName, columns, data);
             }
             catch (Exception ex)
             {

@@ -261,15 +261,15 @@ namespace QUARENOR.Migration.Cloud
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void addQueue(string p_hashCode)
         {
-            string TableName;
-            string Name = "";
+            string tableSuffix;
+            string tableName = "";
             try
             {
-                TableName = p_hashCode.Substring(p_hashCode.Length - 1);
-                Name = "TBL_" + TableName;
-                string[] MoreArgIKey = { "TableName", "Key" };
-                string[] MoreArgIValue = { Name, p_hashCode };
-                m_DBProviderObj.CreateRecord(MessageClass.QueueTabName, MoreArgIKey, MoreArgIValue);
+                tableSuffix = p_hashCode.Substring(p_hashCode.Length - 1);
+                tableName = "TBL_" + tableSuffix;
+                string[] columns = { "TableName", "Key" };
+                string[] values = { tableName, p_hashCode };
+                m_DBProviderObj.CreateRecord(MessageClass.QueueTabName, columns, values);
 
             }
             catch (Exception ex)
@@ -287,7 +287,7 @@ namespace QUARENOR.Migration.Cloud
             {
                 DataSet dts;
                 DataTable dt;
-                string colindex, rowindex, insertcolumindex, insertrowindex;
+                string rowindex, colindex, insertcolumindex, insertrowindex;
 
 
                 string maxColCount = ConfigurationManager.AppSettings["MaxColLimit"].ToString();
@@ -300,8 +300,8 @@ namespace QUARENOR.Migration.Cloud
                 // If Record Not available in  HOUSEKEEPING Table, then rowindex and colindex value is 0.
                 if (dt.Rows.Count > 0)
                 {
-                    colindex = dt.Rows[0][0].ToString();
-                    rowindex = dt.Rows[0][1].ToString();
+                    rowindex = dt.Rows[0][0].ToString();
+                    colindex = dt.Rows[0][1].ToString();
                 }
                 else
                 {
@@ -309,10 +309,10 @@ namespace QUARENOR.Migration.Cloud
                     rowindex = "0";
                 }
 
-                if (rowindex == maxColCount || (rowindex == "0" && colindex == "0"))
+                if (colindex == maxColCount || (colindex == "0" && rowindex == "0"))
                 {
                     insertcolumindex = "0";
-                    insertrowindex = (Convert.ToInt32(colindex) + 1).ToString();
+                    insertrowindex = (Convert.ToInt32(rowindex) + 1).ToString();
                     string[] Column = { "COL_" + insertcolumindex };
                     string[] Values = { p_hashCode };
 
@@ -321,8 +321,8 @@ namespace QUARENOR.Migration.Cloud
                 }
                 else
                 {
-                    insertcolumindex = (Convert.ToInt32(rowindex) + 1).ToString();
-                    insertrowindex = colindex;
+                    insertcolumindex = (Convert.ToInt32(colindex) + 1).ToString();
+                    insertrowindex = rowindex;
                     string[] updateColumn = { "COL_" + insertcolumindex };
                     string[] updateValue = { p_hashCode };
                     string whereCondition = "[ID] = " + insertrowindex;
@@ -360,7 +360,7 @@ namespace QUARENOR.Migration.Cloud
             DataSet ds;
             DataTable dt;
             string TableName = "";
-            string whereClause = "";
+            string hashCode = "";
             string queueId = "";
 
             try
@@ -374,11 +374,11 @@ namespace QUARENOR.Migration.Cloud
 
                     queueId = dt.Rows[0][0].ToString();
                     TableName = dt.Rows[0][1].ToString();
-                    whereClause = dt.Rows[0][2].ToString();
+                    hashCode = dt.Rows[0][2].ToString();
                 }
                 if (queueId != "")
                 {
-                    insertTableRecord(whereClause, TableName);
+                    insertTableRecord(hashCode, TableName);
                     m_DBProviderObj.DeleteRecord(MessageClass.QueueTabName, "ID=" + queueId);
 
                 }
