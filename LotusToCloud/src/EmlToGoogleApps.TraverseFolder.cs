@@ -25,9 +25,9 @@ namespace LotusToCloud
                 FolderName = processFolderName(FolderName, dir, getOriginalFolderName(folderPath));
                 if (p_mode.ToUpper() == "RESUME" && AppsStorageEngine.IsDuplicateMail(domain, NsfUserName, FolderName, emlContent))
                 {
-                    if (w != null)
+                    if (m_GetDupCount != null)
                     {
-                        w(p_strNSFFilePath, "1");
+                        m_GetDupCount(p_strNSFFilePath, "1");
                     }
                     return;
                 }
@@ -52,14 +52,14 @@ namespace LotusToCloud
 
                 m_iMailCnt++;
                 m_mailCount++;
-                if (r != null)
+                if (m_GetCount != null)
                 {
-                    r(p_strNSFFilePath, m_mailCount.ToString());
+                    m_GetCount(p_strNSFFilePath, m_mailCount.ToString());
                 }
                 double kbps = m_MailSize / 1024.0 / Math.Max(uploadTime.Elapsed.TotalSeconds, 0.001);
-                if (t != null)
+                if (m_MigrationSpeed != null)
                 {
-                    t(p_strNSFFilePath, kbps.ToString("0.00"));
+                    m_MigrationSpeed(p_strNSFFilePath, kbps.ToString("0.00"));
                 }
                 WriteSpeedToCsv(NsfUserName, FolderName, Subject, kbps, m_MailSize);
             }

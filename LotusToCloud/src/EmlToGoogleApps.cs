@@ -37,53 +37,53 @@ namespace LotusToCloud
         public event OnGetCount GetCountEvent
         {
             [MethodImpl(MethodImplOptions.NoInlining | MethodImplOptions.Synchronized)]
-            add { r += value; }
+            add { m_GetCount += value; }
             [MethodImpl(MethodImplOptions.NoInlining | MethodImplOptions.Synchronized)]
-            remove { r -= value; }
+            remove { m_GetCount -= value; }
         }
-        OnGetCount r;
+        OnGetCount m_GetCount;
 
         public delegate void OnMigrationSpeed(string nsfFileName, string speed);
         public event OnMigrationSpeed MigrationSpeed
         {
             [MethodImpl(MethodImplOptions.NoInlining | MethodImplOptions.Synchronized)]
-            add { t += value; }
+            add { m_MigrationSpeed += value; }
             [MethodImpl(MethodImplOptions.NoInlining | MethodImplOptions.Synchronized)]
-            remove { t -= value; }
+            remove { m_MigrationSpeed -= value; }
         }
-        OnMigrationSpeed t;
+        OnMigrationSpeed m_MigrationSpeed;
 
 
         public delegate void OnGetErrorCount(string nsfFileName, string count);
         public event OnGetErrorCount GetErrorCountEvent
         {
             [MethodImpl(MethodImplOptions.NoInlining | MethodImplOptions.Synchronized)]
-            add { u += value; }
+            add { m_GetErrorCount += value; }
             [MethodImpl(MethodImplOptions.NoInlining | MethodImplOptions.Synchronized)]
-            remove { u -= value; }
+            remove { m_GetErrorCount -= value; }
         }
-        OnGetErrorCount u;
+        OnGetErrorCount m_GetErrorCount;
 
 
         public delegate void UpdateTest(string abc);
         public event UpdateTest RedLibTest
         {
             [MethodImpl(MethodImplOptions.NoInlining | MethodImplOptions.Synchronized)]
-            add { v += value; }
+            add { m_RedLibTest += value; }
             [MethodImpl(MethodImplOptions.NoInlining | MethodImplOptions.Synchronized)]
-            remove { v -= value; }
+            remove { m_RedLibTest -= value; }
         }
-        UpdateTest v;
+        UpdateTest m_RedLibTest;
 
         public delegate void OnGetDupCount(string nsfFileName, string count);
         public event OnGetDupCount GetDupCountEvent
         {
             [MethodImpl(MethodImplOptions.NoInlining | MethodImplOptions.Synchronized)]
-            add { w += value; }
+            add { m_GetDupCount += value; }
             [MethodImpl(MethodImplOptions.NoInlining | MethodImplOptions.Synchronized)]
-            remove { w -= value; }
+            remove { m_GetDupCount -= value; }
         }
-        OnGetDupCount w;
+        OnGetDupCount m_GetDupCount;
 
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -99,19 +99,14 @@ namespace LotusToCloud
                 m_strMailBoxPath = mailBoxPath;
                 string emailDomain = ObjectHolder.DomainName.Trim();
 
-                string mbsPath = p_attachmentPath;
-
                 ObjectHolder.CurrentNsfName = p_attachmentPath;
-                string[] NsfName = p_attachmentPath.Split('_');
-                string attachmentPath = p_attachmentPath;
                 mailItemService = obj_MailItemService;
                 const bool IsParent = true;
 
-                var NameSpacePath = NsfEmlPath;
                 var folder = new DirectoryInfo(folderPath);
                 var NameSpace = folder.Name;
 
-                TraverseFolder(NameSpacePath, NameSpace, folder, IsParent, emailDomain, mailItemService, mbsPath, attachmentPath, folderPath, Subject, m_MailSize, emlContent, p_UnDestPath, p_isStarredEmail, p_notesID, p_strNSFFilePath, p_mode);
+                TraverseFolder(NsfEmlPath, NameSpace, folder, IsParent, emailDomain, mailItemService, p_attachmentPath, p_attachmentPath, folderPath, Subject, m_MailSize, emlContent, p_UnDestPath, p_isStarredEmail, p_notesID, p_strNSFFilePath, p_mode);
                 iReturnValue = m_iMailCnt;
             }
             catch (Exception exx)
@@ -159,9 +154,9 @@ namespace LotusToCloud
             {
                 Application.DoEvents();
                 m_errorCount++;
-                if (u != null)
+                if (m_GetErrorCount != null)
                 {
-                    u(SourceType, m_errorCount.ToString());
+                    m_GetErrorCount(SourceType, m_errorCount.ToString());
                 }
                 if (p_mode.ToUpper() == "RESUME")
                 {
@@ -364,9 +359,7 @@ namespace LotusToCloud
                 FolderName = dir.Name;
             }
 
-            string strFolderNameReturn = FolderName;
-
-            return strFolderNameReturn;
+            return FolderName;
         }
 
 
@@ -446,8 +439,6 @@ namespace LotusToCloud
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool CreateEmptyFolder(string FolderName, bool IsParent, string domain, MailItemService mailItemService, string UserName)
         {
-            string strFolderName = FolderName;
-            string[] FolderArr = strFolderName.Split('\\');
             if ((FolderName == "Inbox" || FolderName == "Drafts" || FolderName == "Sent" || FolderName == "Trash" || FolderName == "JunkMail") && IsParent)
             {
             }
@@ -492,17 +483,17 @@ namespace LotusToCloud
                                     strFolderNameArr[0] = MessageClass.SentItemFolderName;
                                     break;
                             }
-                            foreach (string strFolderName1 in strFolderNameArr)
+                            foreach (string strFolderPart in strFolderNameArr)
                             {
-                                if (strFolderName1 == "")
+                                if (strFolderPart == "")
                                     continue;
                                 if (tempFolderName == "")
                                 {
-                                    tempFolderName = strFolderName1;
+                                    tempFolderName = strFolderPart;
                                 }
                                 else
                                 {
-                                    tempFolderName = tempFolderName + "\\" + strFolderName1;
+                                    tempFolderName = tempFolderName + "\\" + strFolderPart;
                                 }
                             }
                             FolderName = tempFolderName;
@@ -670,10 +661,10 @@ namespace LotusToCloud
             m_mailCount = 0;
             m_errorCount = 0;
             m_Object = new object();
-            r = null;
-            t = null;
-            u = null;
-            w = null;
+            m_GetCount = null;
+            m_MigrationSpeed = null;
+            m_GetErrorCount = null;
+            m_GetDupCount = null;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
