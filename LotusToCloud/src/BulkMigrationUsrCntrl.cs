@@ -69,7 +69,7 @@ namespace LotusToCloud
                 statusReport = new StatusReport(ObjectHolder.obj_MainForm);
                 statusReport.Show();
                 BulkNSFManager bulkNSFManager = new BulkNSFManager();
-                bulkNSFManager._lotesNotesSession = NSFReader.LoadDominoAssembly();
+                bulkNSFManager._lotusNotesSession = NSFReader.LoadDominoAssembly();
 
                 foreach (DataGridViewRow row in NSfGridView.Rows)
                 {

@@ -25,7 +25,7 @@ namespace LotusToCloud
         public NotesViewEntryCollection notesViewCollection;
         public Domino.NotesSession _lotusNotesServerSession = null;
         public Domino.NotesDatabase _serverDatabase = null;
-        public Domino.NotesSession _lotesNotesSession = null;
+        public Domino.NotesSession _lotusNotesSession = null;
         public Domino.NotesDatabase _localDatabase = null;      
         public Domino.NotesDbDirectory dir = null;
         public string _lotusCientPassword = null;
@@ -95,7 +95,7 @@ namespace LotusToCloud
                 {
                     case ("NsfToGoogleApps"):
                         m_objNsfToEml = new NsfToEml(p_objExportFilter);
-                        m_objNsfToEml.convertNsfToEml(_lotesNotesSession, p_strSourceNsfPath, p_objStatusReport, UserName, Password, mailCheck, contactCheck, calendarCheck, p_userLogID, NsfToEml.ENUM_Mode.INITIAL.ToString());
+                        m_objNsfToEml.convertNsfToEml(_lotusNotesSession, p_strSourceNsfPath, p_objStatusReport, UserName, Password, mailCheck, contactCheck, calendarCheck, p_userLogID, NsfToEml.ENUM_Mode.INITIAL.ToString());
                         break;
                     case ("OutlookToGoogleApps"):
                         break;

@@ -212,23 +212,23 @@ namespace LotusToCloud
                 m_objStatusReport = new StatusReport(ObjectHolder.obj_MainForm);
                 m_objStatusReport.Show();
                 getDomainName();
-                for (int intCounbt = 0; intCounbt < UnmigratedDGV.Rows.Count; intCounbt++)
+                for (int intCount = 0; intCount < UnmigratedDGV.Rows.Count; intCount++)
                 {
-                    if (((DataGridViewCheckBoxCell)this.UnmigratedDGV.Rows[intCounbt].Cells[0]) != null && ((DataGridViewCheckBoxCell)this.UnmigratedDGV.Rows[intCounbt].Cells[0]).Value != null && (bool)((DataGridViewCheckBoxCell)this.UnmigratedDGV.Rows[intCounbt].Cells[0]).Value)
+                    if (((DataGridViewCheckBoxCell)this.UnmigratedDGV.Rows[intCount].Cells[0]) != null && ((DataGridViewCheckBoxCell)this.UnmigratedDGV.Rows[intCount].Cells[0]).Value != null && (bool)((DataGridViewCheckBoxCell)this.UnmigratedDGV.Rows[intCount].Cells[0]).Value)
                     {
-                        if (UnmigratedDGV.Rows[intCounbt].Cells[4].Value != null)
+                        if (UnmigratedDGV.Rows[intCount].Cells[4].Value != null)
                         {
-                            strUserLogID = UnmigratedDGV.Rows[intCounbt].Cells[4].Value.ToString();
+                            strUserLogID = UnmigratedDGV.Rows[intCount].Cells[4].Value.ToString();
                         }
 
-                        if (UnmigratedDGV.Rows[intCounbt].Cells[1].Value != null)
+                        if (UnmigratedDGV.Rows[intCount].Cells[1].Value != null)
                         {
-                            strUserName = UnmigratedDGV.Rows[intCounbt].Cells[1].Value.ToString();
+                            strUserName = UnmigratedDGV.Rows[intCount].Cells[1].Value.ToString();
                         }
 
-                        if (UnmigratedDGV.Rows[intCounbt].Cells[2].Value != null)
+                        if (UnmigratedDGV.Rows[intCount].Cells[2].Value != null)
                         {
-                            strSource = UnmigratedDGV.Rows[intCounbt].Cells[2].Value.ToString();
+                            strSource = UnmigratedDGV.Rows[intCount].Cells[2].Value.ToString();
                         }
                         boolIsUserSelected = true;
                         m_objStatusReport.Invoke(new AddInitialRowDelegate(addInitialRow), new object[] { strSource, strUserName });
@@ -359,7 +359,6 @@ namespace LotusToCloud
         {
             try
             {
-                string strResumeCount = "";
                 string strUserName = "";
                 string strSource = "";
                 string strPassword = "";
@@ -371,33 +370,33 @@ namespace LotusToCloud
                 System.Windows.Forms.Application.DoEvents();
                 m_objStatusReport.Show();
                 getDomainName();
-                for (int intCounbt = 0; intCounbt < resumeDataGrid.Rows.Count; intCounbt++)
+                for (int intCount = 0; intCount < resumeDataGrid.Rows.Count; intCount++)
                 {
-                    if (((DataGridViewCheckBoxCell)this.resumeDataGrid.Rows[intCounbt].Cells[0]) != null && ((DataGridViewCheckBoxCell)this.resumeDataGrid.Rows[intCounbt].Cells[0]).Value != null && (bool)((DataGridViewCheckBoxCell)this.resumeDataGrid.Rows[intCounbt].Cells[0]).Value)
+                    if (((DataGridViewCheckBoxCell)this.resumeDataGrid.Rows[intCount].Cells[0]) != null && ((DataGridViewCheckBoxCell)this.resumeDataGrid.Rows[intCount].Cells[0]).Value != null && (bool)((DataGridViewCheckBoxCell)this.resumeDataGrid.Rows[intCount].Cells[0]).Value)
                     {
-                        if (resumeDataGrid.Rows[intCounbt].Cells[3].Value != null)
+                        if (resumeDataGrid.Rows[intCount].Cells[3].Value != null)
                         {
-                            strResumeCount = resumeDataGrid.Rows[intCounbt].Cells[3].Value.ToString();
+                            strPassword = resumeDataGrid.Rows[intCount].Cells[3].Value.ToString();
                         }
 
-                        if (resumeDataGrid.Rows[intCounbt].Cells[1].Value != null)
+                        if (resumeDataGrid.Rows[intCount].Cells[1].Value != null)
                         {
-                            strUserName = resumeDataGrid.Rows[intCounbt].Cells[1].Value.ToString();
+                            strUserName = resumeDataGrid.Rows[intCount].Cells[1].Value.ToString();
                         }
-                        if (resumeDataGrid.Rows[intCounbt].Cells[2].Value != null)
+                        if (resumeDataGrid.Rows[intCount].Cells[2].Value != null)
                         {
-                            strSource = resumeDataGrid.Rows[intCounbt].Cells[2].Value.ToString();
+                            strSource = resumeDataGrid.Rows[intCount].Cells[2].Value.ToString();
                         }
-                        if (resumeDataGrid.Rows[intCounbt].Cells[4].Value != null)
+                        if (resumeDataGrid.Rows[intCount].Cells[4].Value != null)
                         {
-                            strUserLogID = resumeDataGrid.Rows[intCounbt].Cells[4].Value.ToString();
+                            strUserLogID = resumeDataGrid.Rows[intCount].Cells[4].Value.ToString();
                         }
                         boolIsUserSelected = true;
                         System.Windows.Forms.Application.DoEvents();
                         m_objStatusReport.Invoke(new AddInitialRowDelegate(addInitialRow), new object[] { strSource, strUserName });
                         System.Windows.Forms.Application.DoEvents();
                         Resume ResumeObj = new Resume();
-                        ResumeObj.Migrate(strUserName, strResumeCount, strSource, strUserLogID,m_objStatusReport, m_domainName);
+                        ResumeObj.Migrate(strUserName, strPassword, strSource, strUserLogID,m_objStatusReport, m_domainName);
                     }
                 }
                 if (!boolIsUserSelected)

@@ -38,13 +38,13 @@ namespace LotusToCloud
 
                 int iTotalEntryCount = 0;
                 int index=0;
-                ArrayList arrayList = null;
+                ArrayList _docIdList = null;
 
                 if (_CalendarView.AllEntries.Count > 0)
                 {
                     iTotalEntryCount = _CalendarView.AllEntries.Count;
 
-                    arrayList = new ArrayList();
+                    _docIdList = new ArrayList();
                     try
                     {
                         while (index < iTotalEntryCount)
@@ -70,15 +70,15 @@ namespace LotusToCloud
                                         }
                                         catch (Exception ex)
                                         {
-                                            string s = ((object[])_DocCalendar.GetItemValue("StartDate"))[0].ToString();
-                                            string[] ss = s.Split('-');
+                                            string strStartDate = ((object[])_DocCalendar.GetItemValue("StartDate"))[0].ToString();
+                                            string[] dateParts = strStartDate.Split('-');
                                             try
                                             {
-                                                dtReceivedOn = new DateTime(Convert.ToInt32(ss[0]), Convert.ToInt32(ss[1]), Convert.ToInt32(ss[2]));
+                                                dtReceivedOn = new DateTime(Convert.ToInt32(dateParts[0]), Convert.ToInt32(dateParts[1]), Convert.ToInt32(dateParts[2]));
                                             }
                                             catch (Exception exStartDate)
                                             {
-                                                m_objLogFile.Error("[Calendar While Loop] StartDate " + s + " ::" + exStartDate.Message);
+                                                m_objLogFile.Error("[Calendar While Loop] StartDate " + strStartDate + " ::" + exStartDate.Message);
                                             }
                                         }
 
@@ -91,19 +91,19 @@ namespace LotusToCloud
 
                                 if (dtReceivedOn.Date >= m_ExportFilter.Email_ReceivedOn_From.Date && dtReceivedOn.Date <= m_ExportFilter.Email_ReceivedOn_To.Date)
                                 {
-                                    arrayList.Add(_DocCalendar.NoteID);
+                                    _docIdList.Add(_DocCalendar.NoteID);
                                 }
 
                             }
                             else
                             {
-                                arrayList.Add(_DocCalendar.NoteID);
+                                _docIdList.Add(_DocCalendar.NoteID);
                             }
-                            NotesDocument _notes11 = _DocCalendar;
+                            NotesDocument _tempDoc = _DocCalendar;
 
                             _DocCalendar = _CalendarView.GetNextDocument(_DocCalendar);
 
-                            Marshal.ReleaseComObject(_notes11);
+                            Marshal.ReleaseComObject(_tempDoc);
 
                             if (_DocCalendar == null)
                                 break;
@@ -124,14 +124,14 @@ namespace LotusToCloud
                         Marshal.ReleaseComObject(_DocCalendar);
                     _DocCalendar = null;
 
-                    for (int j = 0; j < arrayList.Count; j++)
+                    for (int j = 0; j < _docIdList.Count; j++)
                     {
                         try
                         {
-                            _DocCalendar = _serverDatabase.GetDocumentByID(arrayList[j].ToString());
+                            _DocCalendar = _serverDatabase.GetDocumentByID(_docIdList[j].ToString());
                             if (_DocCalendar != null)
                             {
-                                string strApptUNID = readCalendarAttribute(_DocCalendar, "ApptUNID");
+                                string strApptUNID = readItemText(_DocCalendar, "ApptUNID");
                                 if (!hashtableRecord.Contains(strApptUNID))
                                 {
                                     addCalendarTableData(_DocCalendar, p_strAttachmentPath);

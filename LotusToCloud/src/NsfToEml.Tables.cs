@@ -28,21 +28,21 @@ namespace LotusToCloud
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void addContactTableData(NotesDocument p_ContactDoc)
         {
-            m_FirstName = readCalendarAttribute(p_ContactDoc, "FirstName");
-            m_MiddleName = readCalendarAttribute(p_ContactDoc, "MiddleInitial");
-            m_LastName = readCalendarAttribute(p_ContactDoc, "LastName");
-            m_FullName = readCalendarAttribute(p_ContactDoc, "FullName");
-            m_HomeAddress = readCalendarAttribute(p_ContactDoc, "HomeAddress");
-            m_OfficeStreetAddress = readCalendarAttribute(p_ContactDoc, "OfficeStreetAddress");
-            m_OfficeZip = readCalendarAttribute(p_ContactDoc, "OfficeZIP");
-            m_OfficeCity = readCalendarAttribute(p_ContactDoc, "OfficeCity");
-            m_OfficeCountry = readCalendarAttribute(p_ContactDoc, "OfficeCountry");
-            m_OfficeState = readCalendarAttribute(p_ContactDoc, "OfficeState");
-            m_MailAddress1 = readCalendarAttribute(p_ContactDoc, "MailAddress");
-            m_MailAddress2 = readCalendarAttribute(p_ContactDoc, "InternetAddress");
-            m_MailAddress3 = readCalendarAttribute(p_ContactDoc, "OtherMailAddress");
-            m_OfficePhone = readCalendarAttribute(p_ContactDoc, "OfficePhoneNumber");
-            m_HomePhone = readCalendarAttribute(p_ContactDoc, "PhoneNumber");
+            m_FirstName = readItemText(p_ContactDoc, "FirstName");
+            m_MiddleName = readItemText(p_ContactDoc, "MiddleInitial");
+            m_LastName = readItemText(p_ContactDoc, "LastName");
+            m_FullName = readItemText(p_ContactDoc, "FullName");
+            m_HomeAddress = readItemText(p_ContactDoc, "HomeAddress");
+            m_OfficeStreetAddress = readItemText(p_ContactDoc, "OfficeStreetAddress");
+            m_OfficeZip = readItemText(p_ContactDoc, "OfficeZIP");
+            m_OfficeCity = readItemText(p_ContactDoc, "OfficeCity");
+            m_OfficeCountry = readItemText(p_ContactDoc, "OfficeCountry");
+            m_OfficeState = readItemText(p_ContactDoc, "OfficeState");
+            m_MailAddress1 = readItemText(p_ContactDoc, "MailAddress");
+            m_MailAddress2 = readItemText(p_ContactDoc, "InternetAddress");
+            m_MailAddress3 = readItemText(p_ContactDoc, "OtherMailAddress");
+            m_OfficePhone = readItemText(p_ContactDoc, "OfficePhoneNumber");
+            m_HomePhone = readItemText(p_ContactDoc, "PhoneNumber");
             if (m_FullName == "")
             {
                 m_FullName = (m_FirstName + " " + m_MiddleName + " " + m_LastName).Replace("  ", " ").Trim();
@@ -79,12 +79,12 @@ namespace LotusToCloud
                 {
                     if (!Util.IsFullVersion() && index++ > 14)
                         break;
-                    m_GroupName = readCalendarAttribute(_GroupDoc, "ListName");
+                    m_GroupName = readItemText(_GroupDoc, "ListName");
                     m_GroupMember = readItemList(_GroupDoc, "Members").Trim(';');
-                    DataRow groupRow = GroupTable.Rows.Add(m_GroupName, readCalendarAttribute(_GroupDoc, "ListDescription"),
-                        readCalendarAttribute(_GroupDoc, "Comments"), readCalendarAttribute(_GroupDoc, "dspDesc"), m_GroupMember);
+                    DataRow groupRow = GroupTable.Rows.Add(m_GroupName, readItemText(_GroupDoc, "ListDescription"),
+                        readItemText(_GroupDoc, "Comments"), readItemText(_GroupDoc, "dspDesc"), m_GroupMember);
                     Application.DoEvents();
-                    new ContactGroupMigrataion(groupRow).ProcessContactGroupMigration(UserEmail, NsfPassword, GoogleContacts, obj_ContactService);
+                    new ContactGroupMigrataion(groupRow).ProcessContactGroupMigration(UserEmail, AdminPassword, GoogleContacts, obj_ContactService);
                 }
             }
             catch (Exception ex)
@@ -115,7 +115,7 @@ namespace LotusToCloud
 
         /// <summary>The first value of a Notes item as text ("" when it is missing).</summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private string readCalendarAttribute(NotesDocument p_Doc, string p_strItemName)
+        private string readItemText(NotesDocument p_Doc, string p_strItemName)
         {
             object[] values = (object[])p_Doc.GetItemValue(p_strItemName);
             return values.Length == 0 || values[0] == null ? "" : values[0].ToString();
@@ -153,17 +153,17 @@ namespace LotusToCloud
                     repeatDates.Add(((DateTime)repeatDate).ToString());
             }
 
-            objCalenderRow = CalendarTable.Rows.Add(readCalendarAttribute(p_CalendarDoc, "Subject"), readCalendarAttribute(p_CalendarDoc, "Location"),
-                readCalendarAttribute(p_CalendarDoc, "Body"), readCalendarAttribute(p_CalendarDoc, "AppointmentType"), readCalendarAttribute(p_CalendarDoc, "RepeatUnit"),
-                readCalendarAttribute(p_CalendarDoc, "RepeatInterval"), readItemList(p_CalendarDoc, "RepeatAdjust"),
-                readCalendarAttribute(p_CalendarDoc, "RepeatHow"), readCalendarAttribute(p_CalendarDoc, "RepeatForUnit"), string.Join(";", repeatDates.ToArray()),
-                readCalendarAttribute(p_CalendarDoc, "ApptUNID"), startTime, endTime, readCalendarDate(p_CalendarDoc, "RepeatStartDate"),
+            objCalenderRow = CalendarTable.Rows.Add(readItemText(p_CalendarDoc, "Subject"), readItemText(p_CalendarDoc, "Location"),
+                readItemText(p_CalendarDoc, "Body"), readItemText(p_CalendarDoc, "AppointmentType"), readItemText(p_CalendarDoc, "RepeatUnit"),
+                readItemText(p_CalendarDoc, "RepeatInterval"), readItemList(p_CalendarDoc, "RepeatAdjust"),
+                readItemText(p_CalendarDoc, "RepeatHow"), readItemText(p_CalendarDoc, "RepeatForUnit"), string.Join(";", repeatDates.ToArray()),
+                readItemText(p_CalendarDoc, "ApptUNID"), startTime, endTime, readCalendarDate(p_CalendarDoc, "RepeatStartDate"),
                 readCalendarDate(p_CalendarDoc, "RepeatUntil"), readCalendarDate(p_CalendarDoc, "RepeatInstEndDateTime"), readCalendarDate(p_CalendarDoc, "RepeatDates"));
 
             bool isAllDay = objCalenderRow["AppointmentType"].ToString() == "1" || objCalenderRow["AppointmentType"].ToString() == "2";
             CalendarMigration calendarMigration = new CalendarMigration(objCalenderRow);
             bool isMigrated;
-            if (readCalendarAttribute(p_CalendarDoc, "Repeats") == "1")
+            if (readItemText(p_CalendarDoc, "Repeats") == "1")
             {
                 string recurrence = new CalendarCreater(objCalenderRow).GenerateRecurData(isAllDay, objCalenderRow, obj_CalendarService, UserEmail, m_Mode);
                 // without a recurrence, CalendarCreater has created the entries of custom dates itself

@@ -31,7 +31,7 @@ namespace LotusToCloud
         public string m_strNSFName = null;
         public string UserName = null;
         public string AdminUserEmail = null;              //Admin ID used for Google apps
-        public string NsfPassword = null;                 //Admin password used for Google apps
+        public string AdminPassword = null;               //Admin password used for Google apps
         public string UserEmail = null;
         private string NsfPath = null;
         public static ExportFilterOptions m_ExportFilter = null;
@@ -131,7 +131,7 @@ namespace LotusToCloud
         bool m_SharedGroup = false;
         internal string m_Mode = "";
 
-        internal void convertNsfToEml(Domino.NotesSession _lotesNotesSession, string p_strSourceNsfPath, StatusReport p_objStatusReport,
+        internal void convertNsfToEml(Domino.NotesSession _lotusNotesSession, string p_strSourceNsfPath, StatusReport p_objStatusReport,
             string p_UserName, string p_Password, bool mailCheck, bool contactCheck, bool calendarCheck, string p_userLogID, string p_mode)
         {          
             try
@@ -140,13 +140,13 @@ namespace LotusToCloud
                 CalenderCnt = 0;
                 ContactCnt = 0;
 
-                if (_lotesNotesSession == null)
+                if (_lotusNotesSession == null)
                 {
                     m_objLogFile.Error("[ConvertNsfToGoogleApps]The Notes Session is null.");
                     return;
                 }
 
-                _serverDatabase = _lotesNotesSession.GetDatabase("", p_strSourceNsfPath, false);
+                _serverDatabase = _lotusNotesSession.GetDatabase("", p_strSourceNsfPath, false);
                 NsfPath = p_strSourceNsfPath;
 
                 CalendarTable = new DataTable();
@@ -178,14 +178,13 @@ namespace LotusToCloud
                 AdminUserEmail = (DecryptUserNameTemp + "@" + ObjectHolder.DomainName).Trim();
  
                 string EncryptPassword = ConfigurationManager.AppSettings["AdminPass"].ToString();
-                NsfPassword = Util.Decrypt(EncryptPassword, true);
+                AdminPassword = Util.Decrypt(EncryptPassword, true);
          
                 m_Mode = p_mode;
                 UserEmail = (UserName + "@" + ObjectHolder.DomainName).Trim();
 
                 //---------------------------------
-                string dom = ObjectHolder.DomainName.Trim();
-                initGoogleAppsService(dom);
+                initGoogleAppsService(ObjectHolder.DomainName.Trim());
 
                 //----------------------------------
 
@@ -201,12 +200,12 @@ namespace LotusToCloud
                 Application.DoEvents();
                 if (mailCheck)
                 {
-                    migrateMailData(p_strSourceNsfPath, m_objStatusReport, m_strNSFName, _lotesNotesSession, p_userLogID,p_mode);
+                    migrateMailData(p_strSourceNsfPath, m_objStatusReport, m_strNSFName, _lotusNotesSession, p_userLogID,p_mode);
                 }
                 Application.DoEvents();
                 if (contactCheck)
                 {
-                    getContactTable(_lotesNotesSession);
+                    getContactTable(_lotusNotesSession);
 
                     //----------------
                     if (_ContactsTempDoc != null)
@@ -215,20 +214,20 @@ namespace LotusToCloud
                     }
                     //----------------
                
-                    getGroupTable(_lotesNotesSession, _serverDatabase);
+                    getGroupTable(_lotusNotesSession, _serverDatabase);
                 }
                 Application.DoEvents();
                 if (calendarCheck)
                 {
                     m_objListOfAppt = new ArrayList();
-                    getCalenderTable(_lotesNotesSession, m_strAttachmentPath);
+                    getCalenderTable(_lotusNotesSession, m_strAttachmentPath);
                 }
                 Application.DoEvents();
                 ObjectHolder.obj_FilterUsrCntrl.CountTable.Rows.Add(System.IO.Path.GetFileName(p_strSourceNsfPath), MailCnt.ToString(), ContactCnt.ToString(), CalenderCnt.ToString());
                 string strMails = "0";
                 string strContacts = "0";
                 string strCalender = "0";
-                string strTotal = "0";
+                string strErrors = "0";
                 
                 foreach (DataGridViewRow drow in m_objStatusReport.grdvwCurrent.Rows)
                 {
@@ -236,19 +235,19 @@ namespace LotusToCloud
                     if (drow.Cells[1].Value.ToString().ToUpper() == p_strSourceNsfPath.ToUpper())
                     {
                         strMails = drow.Cells[2].Value.ToString();
-                        strCalender = drow.Cells[3].Value.ToString(); 
-                        strContacts = drow.Cells[4].Value.ToString();
-                        strTotal = drow.Cells[5].Value.ToString();
+                        strContacts = drow.Cells[3].Value.ToString();
+                        strCalender = drow.Cells[4].Value.ToString();
+                        strErrors = drow.Cells[5].Value.ToString();
                     }
                     Application.DoEvents();
                 }
                 if(p_mode.ToUpper() == "RESUME")
                 {
-                    QUARENOR.Migration.Cloud.AppsStorageEngine.UpdateUserLog(UserName, p_strSourceNsfPath, "0", null, null, strTotal.ToString(), "DONE");
+                    QUARENOR.Migration.Cloud.AppsStorageEngine.UpdateUserLog(UserName, p_strSourceNsfPath, "0", null, null, strErrors, "DONE");
                 }
                 else
                 {
-                    QUARENOR.Migration.Cloud.AppsStorageEngine.UpdateUserLog(p_userLogID, strMails, strContacts, strCalender, strTotal);
+                    QUARENOR.Migration.Cloud.AppsStorageEngine.UpdateUserLog(p_userLogID, strMails, strCalender, strContacts, strErrors);
                 }
                 //Free All Resources
                 ReleaseAllResources();
@@ -297,13 +296,13 @@ namespace LotusToCloud
         private void initGoogleAppsService(String DomainName)
         {
             obj_mailItemService = new MailItemService(DomainName, "");
-            obj_mailItemService.setUserCredentials(AdminUserEmail, NsfPassword);
+            obj_mailItemService.setUserCredentials(AdminUserEmail, AdminPassword);
 
             obj_ContactService = new Google.GData.Contacts.ContactsService("");
-            obj_ContactService.setUserCredentials(AdminUserEmail, NsfPassword);
+            obj_ContactService.setUserCredentials(AdminUserEmail, AdminPassword);
 
             obj_CalendarService = new CalendarService("");
-            obj_CalendarService.setUserCredentials(AdminUserEmail, NsfPassword);  
+            obj_CalendarService.setUserCredentials(AdminUserEmail, AdminPassword);  
         }
 
         private void CheckException(Exception ex,string InfoString)
@@ -392,7 +391,7 @@ namespace LotusToCloud
             try
             {
                 m_strNSFName = p_strNSFName;
-                string m_strLocalPath = createEmlFile(NsfPath, notesSession, p_UserLogID,p_mode);
+                createEmlFile(NsfPath, notesSession, p_UserLogID,p_mode);
             }
             catch (Exception objException)
             {
@@ -429,7 +428,7 @@ namespace LotusToCloud
 
                 nsfReader.GetDupCountEvent += new NSFReader.OnGetDupCount(m_objNsfToGoogle_GetDupMailCountEvent);
                 FolderDictionary = nsfReader.Convert(NsfPath, startUPPath,
-                            UserName, NsfPassword, obj_mailItemService, m_objNsfToGoogle, notesSession, p_UserLogID,p_mode);
+                            UserName, AdminPassword, obj_mailItemService, m_objNsfToGoogle, notesSession, p_UserLogID,p_mode);
 
                 //_____________________________________________________________________
 
@@ -490,13 +489,10 @@ namespace LotusToCloud
         /// <param name="abc"></param>
         void m_objNsfToGoogle_RedLibTest(string abc)
         {
-            string mno = "pqr";
-            mno = abc;
         }
 
         void obj_ContactMigration_MigSpeed(string nsfFileName, string speed)
         {
-            string abc = speed;
         }
 
         void m_objNsfToGoogle_MigrationSpeed(string nsfFileName, string speed)
@@ -560,8 +556,6 @@ namespace LotusToCloud
 
             try
             {   
-                string strCname = "Contacts";
-                string strOption = strCname;
                _ContactsView = _serverDatabase.GetView("($People)");
                  if (_ContactsView == null)
                     _ContactsView = _serverDatabase.GetView("($Contacts)");
@@ -660,8 +654,6 @@ namespace LotusToCloud
         /// <param name="speed"></param>
         void objContactMigration_MigSpeed(string nsfFileName, string speed)
         {
-            string xyz = "test";
-            xyz = speed;
         }
 
         #endregion

@@ -9,19 +9,19 @@ namespace LotusToCloud
     class Resume
     {
         private ILog m_objLogFile = LogManager.GetLogger("");
-        private NotesSession _lotesNotesSession;
+        private NotesSession _lotusNotesSession;
         private StatusReport m_objStatusReport;
 
         internal void Migrate(string userName, string password, string sourceType, string userLogID,StatusReport p_objStatusReport,String m_domainName)
         {
-            string totalItems = "0";
-            string skippedItems = "0";
-            string migratediItems = "0";
-            string failedItems = "0";
+            string mailCount = "0";
+            string calendarCount = "0";
+            string contactCount = "0";
+            string errorCount = "0";
 
             try
             {
-                _lotesNotesSession = NSFReader.LoadDominoAssembly();
+                _lotusNotesSession = NSFReader.LoadDominoAssembly();
 
                 ExportFilterOptions clsExportFlrOpt = new ExportFilterOptions();
                 NsfToEml clsNsfEml = new NsfToEml(clsExportFlrOpt);
@@ -29,7 +29,7 @@ namespace LotusToCloud
                 m_objStatusReport = p_objStatusReport;
                 ObjectHolder.DomainName = m_domainName;
                 clsNsfEml.m_Mode = NsfToEml.ENUM_Mode.RESUME.ToString();
-                clsNsfEml.convertNsfToEml(_lotesNotesSession, sourceType, m_objStatusReport, userName, password, true, true, true, userLogID, clsNsfEml.m_Mode);
+                clsNsfEml.convertNsfToEml(_lotusNotesSession, sourceType, m_objStatusReport, userName, password, true, true, true, userLogID, clsNsfEml.m_Mode);
 
                 foreach (DataGridViewRow dr in m_objStatusReport.grdvwCurrent.Rows)
                 {
@@ -37,42 +37,42 @@ namespace LotusToCloud
                     {
                         if (string.IsNullOrEmpty(dr.Cells[2].Value.ToString()))
                         {
-                            totalItems = "0";
+                            mailCount = "0";
                         }
                         else
                         {
-                            totalItems = dr.Cells[2].Value.ToString();
+                            mailCount = dr.Cells[2].Value.ToString();
                         }
 
                         if (string.IsNullOrEmpty(dr.Cells[3].Value.ToString()))
                         {
-                            migratediItems = "0";
+                            contactCount = "0";
                         }
                         else
                         {
-                            migratediItems = dr.Cells[3].Value.ToString();
+                            contactCount = dr.Cells[3].Value.ToString();
                         }
 
                         if (string.IsNullOrEmpty(dr.Cells[4].Value.ToString()))
                         {
-                            skippedItems = "0";
+                            calendarCount = "0";
                         }
                         else
                         {
-                            skippedItems = dr.Cells[4].Value.ToString();
+                            calendarCount = dr.Cells[4].Value.ToString();
                         }
 
                         if (string.IsNullOrEmpty(dr.Cells[5].Value.ToString()))
                         {
-                            failedItems = "0";
+                            errorCount = "0";
                         }
                         else
                         {
-                            failedItems = dr.Cells[5].Value.ToString();
+                            errorCount = dr.Cells[5].Value.ToString();
                         }
                     }
                 }
-                AppsStorageEngine.UpdateUserLog(userName, sourceType, totalItems, skippedItems, migratediItems, failedItems.ToString(), "DONE");
+                AppsStorageEngine.UpdateUserLog(userName, sourceType, mailCount, calendarCount, contactCount, errorCount, "DONE");
             }
             catch (Exception ex)
             {
