@@ -91,8 +91,7 @@ namespace LotusToCloud
             m_Mode = "";
             this.GetDupCountEvent = null;
 
-            string ss = System.Configuration.ConfigurationManager.AppSettings.Get("MAX_THREAD");
-            MAX_THREAD = int.Parse(ss);
+            MAX_THREAD = int.Parse(System.Configuration.ConfigurationManager.AppSettings.Get("MAX_THREAD"));
 
             ThreadPool.SetMaxThreads(MAX_THREAD, MAX_THREAD);
             m_strNSFName = p_strNSFName;
@@ -111,7 +110,6 @@ namespace LotusToCloud
             {
                 UserName = p_UserName;
                 Password = p_Password;
-                string p_SourceFileName = SourceFileName;
                 this.m_objMailItemService = p_objMailItemService;
                 m_strNSFFilePath = SourceFileName;
                 this.m_objNsfToGoogle = objNsfToGoogle;
@@ -121,7 +119,7 @@ namespace LotusToCloud
 
                 if (m_NotesDatabase != null)
                 {
-                    string UnmigratedEmailPath = createTempFoldersForEml(p_SourceFileName, ref DestFolderPath);
+                    string UnmigratedEmailPath = createTempFoldersForEml(SourceFileName, ref DestFolderPath);
                     accessNSFMailViews(UnmigratedEmailPath, DestFolderPath, m_DestPath);
                 }
 
@@ -140,8 +138,7 @@ namespace LotusToCloud
         private string createTempFoldersForEml(string SourceFileName, ref string DestFolderPath)
         {
             // Preparing EML destination folder
-            string p_SourceFileName = SourceFileName;
-            DestFolderPath = System.IO.Path.Combine(DestFolderPath, System.IO.Path.GetFileNameWithoutExtension(p_SourceFileName) + "_NSF");
+            DestFolderPath = System.IO.Path.Combine(DestFolderPath, System.IO.Path.GetFileNameWithoutExtension(SourceFileName) + "_NSF");
 
             string UnmigratedMailsPath = Path.Combine(Application.StartupPath, "UnmigratedMails");
             if (!(System.IO.Directory.Exists(UnmigratedMailsPath)))
@@ -149,8 +146,8 @@ namespace LotusToCloud
 
             // create the folder with date time
             string datetimenow = System.DateTime.Now.ToString("yyyy-MM-dd HH-mm-ss");
-            string ext = Path.GetFileNameWithoutExtension(p_SourceFileName);
-            UnmigratedMailsPath = UnmigratedMailsPath + "\\" + Path.GetFileNameWithoutExtension(ext) + datetimenow;
+            string nsfName = Path.GetFileNameWithoutExtension(SourceFileName);
+            UnmigratedMailsPath = UnmigratedMailsPath + "\\" + Path.GetFileNameWithoutExtension(nsfName) + datetimenow;
             m_DestPath = UnmigratedMailsPath;
             ObjectHolder.CurrentFilePath = UnmigratedMailsPath;
 
@@ -161,20 +158,18 @@ namespace LotusToCloud
                 System.IO.Path.GetFileNameWithoutExtension(SourceFileName) + "_Attach");
 
             createFolder(UnmigratedAttachFolder);
-            string UnmigratedEmailPath = UnmigratedAttachFolder;
 
-            return UnmigratedEmailPath;
+            return UnmigratedAttachFolder;
         }
 
         #endregion
 
         #region Access Defaults Views
 
-        private void accessNSFMailViews(string p_AttachmentPath, string p_DestFolderPath, string p_DestPath)
+        private void accessNSFMailViews(string p_AttachmentPath, string p_DestFolderPath, string p_UnDestPath)
         {
             try
             {
-                string p_UnDestPath = p_DestPath;
                 accessDefaultView("($Inbox)", p_AttachmentPath, p_DestFolderPath, p_UnDestPath);
 
                 accessDefaultView("($Sent)", p_AttachmentPath, p_DestFolderPath, p_UnDestPath);
@@ -196,13 +191,11 @@ namespace LotusToCloud
         }
 
         private void accessDefaultView(string p_ViewName, string p_AttachmentPath, string p_DestFolderPath,
-            string p_UnDestPath)
+            string p_UnmigratedDestPath)
         {
-            string p_UnmigratedDestPath = p_UnDestPath;
             NotesView FolderView = null;
             NotesDocument MailDoc = null;
             String f_strFolderName = null;
-            String FolderDisplayName = null;
             iRowCnt = 0;
 
             try
@@ -210,7 +203,6 @@ namespace LotusToCloud
 
                 FolderView = m_NotesDatabase.GetView(p_ViewName); // Gettign Notes view.
                 f_strFolderName = p_ViewName.Trim(new char[] { '(', '$', ')' }); //To trim the special character in folder name
-                FolderDisplayName = f_strFolderName;
                 if (FolderView == null)
                 {
                     m_objLogFile.Info("View Not Found : ");
@@ -278,7 +270,6 @@ namespace LotusToCloud
             {
                 m_objLogFile.Error("NSFReader -> CreateDefaultFolder ->" + ex.Message + ex.StackTrace);
             }
-            string ImportContactFoldPath = p_UnmigratedDestPath;
             p_DestFolderPath = Path.Combine(p_DestFolderPath, f_strFolderName);
             createFolder(p_DestFolderPath);
             MailDoc = FolderView.GetFirstDocument();
@@ -418,18 +409,16 @@ namespace LotusToCloud
 
         #region Access Other Folders
 
-        private void accessOtherFolders(string p_AttachmentPath, string p_DestFolderPath, string p_DestPath)
+        private void accessOtherFolders(string p_AttachmentPath, string p_DestFolderPath, string p_UnDestPath)
         {
-            string p_UnDestPath = p_DestPath;
             FolderInformation = new Dictionary<string, string>();
             NotesDocument MailDoc = null;
-            int i_OtherFolder = 0;
             int row = 0;
             int count = 0;
             string CurVewName = null;
             string FolderName = null;
             string FirstVewName = null;
-            string ImportContactFoldPath = null;
+            string OtherFoldersPath = null;
             DateTime MigrationDate = DateTime.MinValue;
 
             try
@@ -437,14 +426,13 @@ namespace LotusToCloud
                 if (m_NotesDatabase == null)
                     return;
 
-                Array V = m_NotesDatabase.Views as Array;
-                if (V == null)
+                Array views = m_NotesDatabase.Views as Array;
+                if (views == null)
                     return;
 
-                i_OtherFolder++;
-                ImportContactFoldPath = System.IO.Path.Combine(p_DestFolderPath, "Other Folders");
-                createFolder(ImportContactFoldPath, m_arrExcludedFolders);
-                foreach (object eachview in V)
+                OtherFoldersPath = System.IO.Path.Combine(p_DestFolderPath, "Other Folders");
+                createFolder(OtherFoldersPath, m_arrExcludedFolders);
+                foreach (object eachview in views)
                 {
                     NotesView cView = null;
                     try
@@ -460,17 +448,16 @@ namespace LotusToCloud
                             if (cView.IsFolder && !cView.Name.StartsWith("$") && !cView.Name.StartsWith("("))
                             {
                                 CurVewName = cView.Name;
-                                string strFolderName = null;
-                                strFolderName = CurVewName;
+                                string strFolderName = CurVewName;
                                 if (row == 0)
                                 {
                                     FirstVewName = cView.Name;
                                     FirstVewName = RemoveInvalidPathCharacters(FirstVewName);
                                     if (!string.IsNullOrEmpty(FirstVewName))
                                     {
-                                        createFolder(System.IO.Path.Combine(ImportContactFoldPath, FirstVewName), m_arrExcludedFolders);
-                                        FolderInformation.Add(strFolderName, System.IO.Path.Combine(ImportContactFoldPath, FirstVewName));
-                                        p_DestFolderPath = System.IO.Path.Combine(ImportContactFoldPath, FirstVewName);
+                                        createFolder(System.IO.Path.Combine(OtherFoldersPath, FirstVewName), m_arrExcludedFolders);
+                                        FolderInformation.Add(strFolderName, System.IO.Path.Combine(OtherFoldersPath, FirstVewName));
+                                        p_DestFolderPath = System.IO.Path.Combine(OtherFoldersPath, FirstVewName);
                                     }
                                 }
                                 else
@@ -478,11 +465,11 @@ namespace LotusToCloud
                                     CurVewName = RemoveInvalidPathCharacters(CurVewName);
                                     if (!string.IsNullOrEmpty(CurVewName))
                                     {
-                                        createFolder(System.IO.Path.Combine(ImportContactFoldPath, CurVewName), m_arrExcludedFolders);
+                                        createFolder(System.IO.Path.Combine(OtherFoldersPath, CurVewName), m_arrExcludedFolders);
 
-                                        FolderInformation.Add(strFolderName, System.IO.Path.Combine(ImportContactFoldPath, CurVewName));
+                                        FolderInformation.Add(strFolderName, System.IO.Path.Combine(OtherFoldersPath, CurVewName));
 
-                                        p_DestFolderPath = System.IO.Path.Combine(ImportContactFoldPath, CurVewName);
+                                        p_DestFolderPath = System.IO.Path.Combine(OtherFoldersPath, CurVewName);
                                     }
                                 }
 
@@ -652,16 +639,16 @@ namespace LotusToCloud
             {
                 if (newFolderName != null)
                 {
-                    char[] invalidFileNameChars = Path.GetInvalidPathChars();
-                    char[] invalidpath = Path.GetInvalidFileNameChars();
-                    foreach (char ch1 in invalidFileNameChars)
+                    char[] invalidPathChars = Path.GetInvalidPathChars();
+                    char[] invalidFileNameChars = Path.GetInvalidFileNameChars();
+                    foreach (char ch1 in invalidPathChars)
                     {
                         if (newFolderName.Contains(System.Convert.ToString(ch1)))
                         {
                             newFolderName = newFolderName.Replace(ch1, '_');
                         }
                     }
-                    foreach (char ch in invalidpath)
+                    foreach (char ch in invalidFileNameChars)
                     {
                         if (newFolderName.Contains(System.Convert.ToString(ch)))
                         {
@@ -755,7 +742,6 @@ namespace LotusToCloud
         #region Access All Enteries in each View
         private void accessMailDocument(object obj)
         {
-            int count = 0;
             NotesDocument AccessMailDoc = null;
             string Subject = ""; int m_size = 0;
             try
@@ -765,7 +751,7 @@ namespace LotusToCloud
                 AccessMailDoc = m_NotesDatabase.GetDocumentByID(m_MailDoc);
                 if (AccessMailDoc != null)
                 {
-                    accessAllMailProperties(ref count, AccessMailDoc, ref Subject,
+                    accessAllMailProperties(ref m_size, AccessMailDoc, ref Subject,
                        m_ThreadObject);
                 }
                     iRowCnt++;
@@ -827,7 +813,6 @@ namespace LotusToCloud
                 cnt++;
 
                 p_AttachmentPath = m_ThreadObject.m_AttachmentPath;
-                string p_UnmigratedDestPath = p_AttachmentPath;
                 FolderName = m_ThreadObject.m_CurrentFoldName;
                 p_DestFolderName = m_ThreadObject.m_DestFolderPath;
                 p_Cnt = m_ThreadObject.m_iIndex;
@@ -1062,23 +1047,23 @@ namespace LotusToCloud
                 break;
             }
 
-            string SendTo = null; string string2 = null, string3 = null;
+            string SendTo = null; string firstValue = null, value = null;
             if (strInetSendTo != null && strInetSendTo != "." && strInetSendTo != "")
             {
                 if (AccessMailDoc.GetItemValue(p_fieldName).Length > 0)
                 {
-                    string2 = AccessMailDoc.GetItemValue(p_fieldName)[0] as string;
-                    if (string2 != null && string2 != "")
+                    firstValue = AccessMailDoc.GetItemValue(p_fieldName)[0] as string;
+                    if (firstValue != null && firstValue != "")
                     {
                         for (int i = 0; i < AccessMailDoc.GetItemValue(p_fieldName).Length; i++)
                         {
-                            string3 = AccessMailDoc.GetItemValue(p_fieldName)[i] as string;
-                            string3 = string3.Trim();
-                            if (string3 != null)
+                            value = AccessMailDoc.GetItemValue(p_fieldName)[i] as string;
+                            value = value.Trim();
+                            if (value != null)
                             {
-                                SendTo = SendTo + string3 + ";";
+                                SendTo = SendTo + value + ";";
                             }
-                            string3 = null;
+                            value = null;
                         }
                         if (SendTo != null && SendTo != "")
                             SendTo = SendTo.Remove(SendTo.Length - 1); //Removes the last special character
@@ -1099,18 +1084,18 @@ namespace LotusToCloud
                 {
                     if (AccessMailDoc.GetItemValue(p_altFieldName).Length > 0)
                     {
-                        string2 = AccessMailDoc.GetItemValue(p_altFieldName)[0] as string;
-                        if (string2 != null)
+                        firstValue = AccessMailDoc.GetItemValue(p_altFieldName)[0] as string;
+                        if (firstValue != null)
                         {
                             for (int i = 0; i < AccessMailDoc.GetItemValue(p_altFieldName).Length; i++)
                             {
-                                string3 = AccessMailDoc.GetItemValue(p_altFieldName)[i] as string;
-                                string3 = string3.Trim();
-                                if (string3 != null && string3 != "" && string3 != ".")
+                                value = AccessMailDoc.GetItemValue(p_altFieldName)[i] as string;
+                                value = value.Trim();
+                                if (value != null && value != "" && value != ".")
                                 {
-                                    SendTo = SendTo + string3 + ";";
+                                    SendTo = SendTo + value + ";";
                                 }
-                                string3 = null;
+                                value = null;
                             }
                             if (SendTo != null && SendTo != "")
                                 SendTo = SendTo.Remove(SendTo.Length - 1); //Removes the last special character
@@ -1189,12 +1174,10 @@ namespace LotusToCloud
             bool IsEncrypted, int m_Size, string p_attachmentPath, string p_UnmigrtedDest,
             bool p_isStarredEmail, string p_notesID, string p_strNSFFilePath, string folderName)
         {
-            int messageSize = m_Size;
             bool isFileBlocked = true;
             bool isSublimitExceeded = true;
             bool isValidFormType = true;
-            string obj_NsfMailDetail = null;
-            string UnmigrtedPath = p_UnmigrtedDest;
+            string strEmlPath = null;
             try
             {
                 ChilkatEmail2 objChilkatEmail;
@@ -1237,11 +1220,11 @@ namespace LotusToCloud
                             {
                                 isValidFormType = false;
                                 // Moving to UnmigratedEmails.DAT file here
-                                obj_NsfMailDetail = m_objNsfToGoogle.SaveUnmigratedMail(UserName,
+                                strEmlPath = m_objNsfToGoogle.SaveUnmigratedMail(UserName,
                                                             m_strNSFFilePath, objChilkatEmail.GetMime(), p_notesID, MessageClass.MalFormMsg, m_Mode);
 
                                 m_objNsfToGoogle.writeToFile(MessageClass.MalFormMsg, folderName, objChilkatEmail.subject,
-                                    UserName, obj_NsfMailDetail, "From Contains Canonical Names " +
+                                    UserName, strEmlPath, "From Contains Canonical Names " +
                                     objChilkatEmail.From, m_strNSFFilePath);
                                 break;
                             }
@@ -1254,11 +1237,11 @@ namespace LotusToCloud
                             isValidFormType = false;
                             // Moving to UnmigratedEmails.DAT file here
 
-                            obj_NsfMailDetail = m_objNsfToGoogle.SaveUnmigratedMail(UserName,
+                            strEmlPath = m_objNsfToGoogle.SaveUnmigratedMail(UserName,
                                                          m_strNSFFilePath, objChilkatEmail.GetMime(), p_notesID, MessageClass.MalFormMsg, m_Mode);
 
                             m_objNsfToGoogle.writeToFile(MessageClass.MalFormMsg, folderName, objChilkatEmail.subject,
-                                UserName, obj_NsfMailDetail, "Form Type is Empty or ReplyNotice", m_strNSFFilePath);
+                                UserName, strEmlPath, "Form Type is Empty or ReplyNotice", m_strNSFFilePath);
                         }
                     }
 
@@ -1266,11 +1249,11 @@ namespace LotusToCloud
                     {
                         isValidFormType = false;
                         // Moving to UnmigratedEmails.DAT file here
-                        obj_NsfMailDetail = m_objNsfToGoogle.SaveUnmigratedMail(UserName,
+                        strEmlPath = m_objNsfToGoogle.SaveUnmigratedMail(UserName,
                                                          m_strNSFFilePath, objChilkatEmail.GetMime(), p_notesID, MessageClass.MalFormMsg, m_Mode);
 
                         m_objNsfToGoogle.writeToFile(MessageClass.MalFormMsg, folderName, objChilkatEmail.subject,
-                            UserName, obj_NsfMailDetail, "Form Type is Empty or ReplyNotice", m_strNSFFilePath);
+                            UserName, strEmlPath, "Form Type is Empty or ReplyNotice", m_strNSFFilePath);
                     }
                 }
                 catch (Exception glb)
@@ -1314,7 +1297,7 @@ namespace LotusToCloud
                     }
 
                     m_objNsfToGoogle.ProcessNsfMailMigration(null, UserName, Password, m_objMailItemService, FolderInformation, p_DestFoldPath, m_strNSFFilePath,
-                                            Subject, messageSize, MIMEContent, p_attachmentPath, UnmigrtedPath, p_isStarredEmail, p_notesID, p_strNSFFilePath, m_Mode);
+                                            Subject, m_Size, MIMEContent, p_attachmentPath, p_UnmigrtedDest, p_isStarredEmail, p_notesID, p_strNSFFilePath, m_Mode);
                 }
             }
             catch (Exception glb)
@@ -1365,7 +1348,7 @@ namespace LotusToCloud
         private bool addAttachmentToMails(ArrayList f_arrLstOfAttachments, ref ChilkatEmail2 obj_chmail ,string folderName,string p_notesID )
         {
             Int64 TotalAttSize = 0;
-            bool IsPath = false;
+            bool IsBlocked = false;
             try
             {
                 string AttchmentBlocked = System.Configuration.ConfigurationManager.AppSettings["AttchmentBlocked"].ToString();
@@ -1384,13 +1367,13 @@ namespace LotusToCloud
 
                             string strAttachExtn = Path.GetExtension(f_arrLstOfAttachments[i].ToString());
                             FileInfo fi = new FileInfo(f_arrLstOfAttachments[i].ToString());
-                            long arrLen = (long)fi.Length;
+                            long attachSize = fi.Length;
 
-                            TotalAttSize = TotalAttSize + arrLen;
+                            TotalAttSize = TotalAttSize + attachSize;
                             obj_chmail.AddFileAttachment(f_arrLstOfAttachments[i].ToString());
                             if (Array.IndexOf(AttchmentBlocked.ToUpper().Split(','), strAttachExtn.ToUpper()) >= 0)
                             {
-                                IsPath = true;
+                                IsBlocked = true;
                             }
                         }
 
@@ -1404,18 +1387,18 @@ namespace LotusToCloud
                     if (TotalAttSize >= MailSizeUpperLimit)
                     {
                         IsBigSizeAttachment = true;
-                        string obj_NSFDetail = m_objNsfToGoogle.SaveUnmigratedMail(UserName,
+                        string strEmlPath = m_objNsfToGoogle.SaveUnmigratedMail(UserName,
                                                          m_strNSFFilePath, obj_chmail.GetMime(), p_notesID, MessageClass.AttachSize , m_Mode);
                         m_objNsfToGoogle.writeToFile(MessageClass.AttachSize, folderName, obj_chmail.subject,
-                            UserName,obj_NSFDetail, "Attachment Size is greater than Google Apps File Size Limit", m_strNSFFilePath);
+                            UserName,strEmlPath, "Attachment Size is greater than Google Apps File Size Limit", m_strNSFFilePath);
                         return false;
                     }
-                    if (IsPath)
+                    if (IsBlocked)
                     {
-                        string obj_NSFDetail = m_objNsfToGoogle.SaveUnmigratedMail(UserName,
+                        string strEmlPath = m_objNsfToGoogle.SaveUnmigratedMail(UserName,
                                                          m_strNSFFilePath, obj_chmail.GetMime(), p_notesID, MessageClass.BlockAttach, m_Mode);
                         m_objNsfToGoogle.writeToFile(MessageClass.BlockAttach, folderName, obj_chmail.subject,
-                            UserName,obj_NSFDetail, "Attachment is Blocked by GoogleApps", m_strNSFFilePath);
+                            UserName,strEmlPath, "Attachment is Blocked by GoogleApps", m_strNSFFilePath);
                         return false;
                     }
                 }
@@ -1435,38 +1418,37 @@ namespace LotusToCloud
                 AttachmentList = new ArrayList();
                 string strDestFilePath = null;
                 Array arrItem = docAttachment.Items as Array;
-                String[] strAr = null;
+                String[] nameParts = null;
                 if (arrItem == null)
                     return AttachmentList; //empty List
 
                 if (arrItem.Length > 0)
                 {
-                    foreach (NotesItem n in arrItem)
+                    foreach (NotesItem item in arrItem)
                     {
-                        if (n.Name == "$FILE")
+                        if (item.Name == "$FILE")
                         {
-                            string typ = n.Values[0] as string;
-                            foreach (var y in n.Values)
+                            foreach (var fileValue in item.Values)
                             {
-                                if (y == null) break;
-                                NotesEmbeddedObject no;
-                                no = docAttachment.GetAttachment(y.ToString());
-                                if (no != null)
+                                if (fileValue == null) break;
+                                NotesEmbeddedObject embeddedObject;
+                                embeddedObject = docAttachment.GetAttachment(fileValue.ToString());
+                                if (embeddedObject != null)
                                 {
-                                    String y1 = y.ToString();
-                                    if (y1 != null && y1 != "")
+                                    String fileName = fileValue.ToString();
+                                    if (fileName != null && fileName != "")
                                     {
-                                        if (y1.Contains(","))
+                                        if (fileName.Contains(","))
                                         {
-                                            strAr = y1.Split(',');
-                                            y1 = strAr[strAr.Length - 1];
+                                            nameParts = fileName.Split(',');
+                                            fileName = nameParts[nameParts.Length - 1];
                                         }
-                                        char[] invalidpath = Path.GetInvalidFileNameChars();
-                                        foreach (var ch in invalidpath)
+                                        char[] invalidFileNameChars = Path.GetInvalidFileNameChars();
+                                        foreach (var ch in invalidFileNameChars)
                                         {
-                                            y1 = y1.Replace(ch, '_');
+                                            fileName = fileName.Replace(ch, '_');
                                         }
-                                        FileInfo fi = new FileInfo(System.IO.Path.Combine(p_strAttachmentPath, y1));
+                                        FileInfo fi = new FileInfo(System.IO.Path.Combine(p_strAttachmentPath, fileName));
 
                                         if (fi.Exists)
                                         {
@@ -1475,10 +1457,10 @@ namespace LotusToCloud
 
                                             Directory.CreateDirectory(newPath);
 
-                                            strDestFilePath = System.IO.Path.Combine(newPath, y1);
+                                            strDestFilePath = System.IO.Path.Combine(newPath, fileName);
                                             try
                                             {
-                                                no.ExtractFile(strDestFilePath);
+                                                embeddedObject.ExtractFile(strDestFilePath);
 
                                                 AttachmentList.Add(strDestFilePath);
                                             }
@@ -1490,11 +1472,11 @@ namespace LotusToCloud
                                         }
                                         else
                                         {
-                                            strDestFilePath = System.IO.Path.Combine(p_strAttachmentPath, y1);
+                                            strDestFilePath = System.IO.Path.Combine(p_strAttachmentPath, fileName);
 
                                             try
                                             {
-                                                no.ExtractFile(strDestFilePath);
+                                                embeddedObject.ExtractFile(strDestFilePath);
 
                                                 AttachmentList.Add(strDestFilePath);
                                             }
@@ -1506,9 +1488,9 @@ namespace LotusToCloud
                                         }
                                     }
                                 }
-                                if (no != null)
-                                    Marshal.ReleaseComObject(no);
-                                no = null;
+                                if (embeddedObject != null)
+                                    Marshal.ReleaseComObject(embeddedObject);
+                                embeddedObject = null;
                             }
                         }
                     }
@@ -1613,13 +1595,13 @@ namespace LotusToCloud
             //will check if user is using notes 7.0, 6.5 or less 
             //the nsf v will be taken accodingly ...
             string versionName = null;
-            string strDelptKey = @"Lotus.NotesSession\CurVer";
+            string strCurVerKey = @"Lotus.NotesSession\CurVer";
             Microsoft.Win32.RegistryKey rkRootKey;
             string[] lNames;
 
             try
             {
-                rkRootKey = Microsoft.Win32.Registry.ClassesRoot.OpenSubKey(strDelptKey);
+                rkRootKey = Microsoft.Win32.Registry.ClassesRoot.OpenSubKey(strCurVerKey);
 
                 if (rkRootKey == null)
                     return versionName;
