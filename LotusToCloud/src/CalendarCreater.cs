@@ -168,8 +168,7 @@ namespace LotusToCloud
                                     BYDAY = GetWeeklyMultipleBDayValue(objDataRow["RepeatAdjust"].ToString().Split(';'));
                                 }
 
-                                String Interval = INTERVAL;
-                                if ((Convert.ToInt16(Interval)) > 1)
+                                if (Convert.ToInt16(INTERVAL) > 1)
                                 {
                                     IsRepeateUnit = true;
                                     strSpecDatesCollection = objDataRow["RepeateDateCollection"].ToString().Split(';');
@@ -240,8 +239,8 @@ namespace LotusToCloud
                         {
                             if (!(string.IsNullOrEmpty(strSpecDatesCollection[iDates].ToString())))
                             {
-                                CalendarMigration m_obj = new CalendarMigration(m_objDataRow);
-                                m_obj.CreateNonRecurranceItem(Convert.ToDateTime(strSpecDatesCollection[iDates].ToString()), Convert.ToDateTime(strSpecDatesCollection[iDates].ToString()), obj_CalendarService, UserName, p_Mode);
+                                CalendarMigration calendarMigration = new CalendarMigration(m_objDataRow);
+                                calendarMigration.CreateNonRecurranceItem(Convert.ToDateTime(strSpecDatesCollection[iDates].ToString()), Convert.ToDateTime(strSpecDatesCollection[iDates].ToString()), obj_CalendarService, UserName, p_Mode);
                             }
                         }
                         return null;
@@ -649,7 +648,6 @@ namespace LotusToCloud
         static int[] determineRecurrence(int num)
         {
             int[] arr = new int[7];
-            int[] val = new int[7] { 1, 2, 4, 8, 16, 32, 64 };
             if ((1 & num) == 1)
             {
                 arr[0] = 1;
@@ -946,7 +944,6 @@ namespace LotusToCloud
             try
             {
                 string strBYDAY = null;
-                string st = null;
 
                 switch (BYDAY)
                 {

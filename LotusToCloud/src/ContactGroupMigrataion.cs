@@ -55,9 +55,9 @@ namespace LotusToCloud
                 string ConsumerSecret_key = System.Configuration.ConfigurationManager.AppSettings["ConsumerSecret"].ToString();
                 string ConsumerSecret = PrinoVex.Gadgets.Util.Decrypt(ConsumerSecret_key, true);
                 /***********************************************/
-                string Doaminname = ObjectHolder.DomainName;
+                string DomainName = ObjectHolder.DomainName;
                 /* Request Settings */
-                Google.GData.Client.RequestSettings settings = new Google.GData.Client.RequestSettings("OutlookToGoogleApps", ConsumerKey, ConsumerSecret, UserName, Doaminname);
+                Google.GData.Client.RequestSettings settings = new Google.GData.Client.RequestSettings("OutlookToGoogleApps", ConsumerKey, ConsumerSecret, UserName, DomainName);
                 settings.AutoPaging = true;
 
                 /* Contact Service Object: Created to create the contact in google */
@@ -67,9 +67,6 @@ namespace LotusToCloud
                 requestFactory.ConsumerSecret = ConsumerSecret;
                 cService.RequestFactory = requestFactory;
 
-                /* Store the service object in another (onther object type) */
-                ContactsService oAuthService = cService;
-
                 /* Contact request creates a space after creating contact */
                 ContactsRequest contactsRequest = new ContactsRequest(settings);
 
@@ -77,7 +74,7 @@ namespace LotusToCloud
                 Google.GData.Contacts.GroupEntry mygrpEntry;
 
                 /* Get the existing group or create a new one */
-                mygrpEntry = CreateContactGroup(m_objDataRow, UserName, contactsRequest, oAuthService);
+                mygrpEntry = CreateContactGroup(m_objDataRow, UserName, contactsRequest, cService);
                 if (mygrpEntry == null && IsInvalidGroupName)
                 {
                     return "";
@@ -153,7 +150,7 @@ namespace LotusToCloud
                             /* Create a contact in google groups using that entry */
                             try
                             {
-                                Stream streamObject = cService.EntrySend(new OAuthUri("http://www.google.com/m8/feeds/contacts/default/full".Replace("http://", "https://"), UserName, Doaminname), batch_contacts[0], GDataRequestType.Insert);
+                                Stream streamObject = cService.EntrySend(new OAuthUri("https://www.google.com/m8/feeds/contacts/default/full", UserName, DomainName), batch_contacts[0], GDataRequestType.Insert);
                                 streamObject.Close();
                             }
                             catch (Exception ex)
@@ -324,7 +321,7 @@ namespace LotusToCloud
 
                 Google.GData.Contacts.GroupEntry groupEntry;
 
-                groupEntry = (Google.GData.Contacts.GroupEntry)oAuthService.Insert(new OAuthUri("http://www.google.com/m8/feeds/groups/default/full".Replace("http://", "https://"), UserName, ObjectHolder.DomainName), entry);
+                groupEntry = oAuthService.Insert(new OAuthUri("https://www.google.com/m8/feeds/groups/default/full", UserName, ObjectHolder.DomainName), entry);
 
                 return groupEntry;
             }
