@@ -192,14 +192,9 @@ namespace LotusToCloud
         [MethodImpl(MethodImplOptions.NoInlining)]
         private String ANSIDateFormat(int p_iYear, int p_iMonth, int p_iDay, int p_iHr, int p_iMin, int p_iSec, bool OnlyDate)
         {
-            int p_iDateDay = 0;
-            int p_iDateMonth = 0;
-            int p_iTimeHr = 0;
-            int p_iTimeMin = 0;
-            int p_iTimeSec = 0;
             string p_strTimeSec = "";
 
-            String p_iDateYear = "";
+            String p_strDateYear = "";
             String p_strDateDay = "";
             String p_strDateMonth = "";
 
@@ -210,68 +205,62 @@ namespace LotusToCloud
             StringBuilder strResult;
             try
             {
-                p_iDateMonth = p_iMonth;
-                p_iDateDay = p_iDay;
-                p_iTimeHr = p_iHr;
-                p_iTimeMin = p_iMin;
-                p_iTimeSec = p_iSec;
+                p_strDateYear = p_iYear.ToString();
 
-                p_iDateYear = p_iYear.ToString();
-
-                if (p_iDateMonth < 10)
+                if (p_iMonth < 10)
                 {
-                    p_strDateMonth = "0" + p_iDateMonth;
+                    p_strDateMonth = "0" + p_iMonth;
                 }
                 else
                 {
-                    p_strDateMonth = p_iDateMonth.ToString();
+                    p_strDateMonth = p_iMonth.ToString();
                 }
 
-                if (p_iDateDay < 10)
+                if (p_iDay < 10)
                 {
-                    p_strDateDay = "0" + p_iDateDay;
+                    p_strDateDay = "0" + p_iDay;
                 }
                 else
                 {
-                    p_strDateDay = p_iDateDay.ToString();
+                    p_strDateDay = p_iDay.ToString();
                 }
 
-                if (p_iTimeHr < 10)
+                if (p_iHr < 10)
                 {
-                    p_strTimeHr = "0" + p_iTimeHr;
+                    p_strTimeHr = "0" + p_iHr;
                 }
                 else
                 {
-                    p_strTimeHr = p_iTimeHr.ToString();
+                    p_strTimeHr = p_iHr.ToString();
                 }
 
-                if (p_iTimeMin < 10)
+                if (p_iMin < 10)
                 {
-                    p_strTimeMin = "0" + p_iTimeMin;
+                    p_strTimeMin = "0" + p_iMin;
                 }
                 else
                 {
-                    p_strTimeMin = p_iTimeMin.ToString();
+                    p_strTimeMin = p_iMin.ToString();
                 }
 
-                if (p_iTimeSec < 10)
+                if (p_iSec < 10)
                 {
-                    p_strTimeSec = "0" + p_iTimeSec;
+                    p_strTimeSec = "0" + p_iSec;
                 }
                 else
                 {
-                    p_strTimeSec = p_iTimeSec.ToString();
+                    p_strTimeSec = p_iSec.ToString();
                 }
 
 
                 strResult = new StringBuilder(100);
                 if (OnlyDate)
                 {
-                    strResult.AppendFormat("{0}-{1}-{2}", p_iDateYear, p_strDateMonth, p_strDateDay);
+                    strResult.AppendFormat("{0}-{1}-{2}", p_strDateYear, p_strDateMonth, p_strDateDay);
                 }
                 else
                 {
-                    strResult.AppendFormat("{0}-{1}-{2} {3}:{4}:{5}", p_iDateYear, p_strDateMonth, p_strDateDay, p_strTimeHr, p_strTimeMin, p_strTimeSec);
+                    strResult.AppendFormat("{0}-{1}-{2} {3}:{4}:{5}", p_strDateYear, p_strDateMonth, p_strDateDay, p_strTimeHr, p_strTimeMin, p_strTimeSec);
                 }
                 strFormatted = strResult.ToString();
             }

@@ -415,7 +415,6 @@ namespace LotusToCloud
                 #region NSFReader
 
                 NSFReader nsfReader = new NSFReader(m_ExportFilter,this.m_strNSFName);
-                string startUPPath = Application.StartupPath;
                 ObjectHolder.obj_NsfReader = nsfReader;
              
                 m_objNsfToGoogle = new EmlToGoogleApps();
@@ -427,7 +426,7 @@ namespace LotusToCloud
                 m_objNsfToGoogle.GetDupCountEvent += new EmlToGoogleApps.OnGetDupCount(m_objNsfToGoogle_GetDupMailCountEvent);
 
                 nsfReader.GetDupCountEvent += new NSFReader.OnGetDupCount(m_objNsfToGoogle_GetDupMailCountEvent);
-                FolderDictionary = nsfReader.Convert(NsfPath, startUPPath,
+                FolderDictionary = nsfReader.Convert(NsfPath, Application.StartupPath,
                             UserName, AdminPassword, obj_mailItemService, m_objNsfToGoogle, notesSession, p_UserLogID,p_mode);
 
                 //_____________________________________________________________________
