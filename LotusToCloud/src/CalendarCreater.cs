@@ -90,30 +90,11 @@ namespace LotusToCloud
 
                 EndDateString = StartDateString;
 
-                if (dtSpecDatesRepeat != DateTime.MinValue)
-                {
-                    words = null;
-                    dateparams = null;
-                    wordstemp = dtSpecDatesRepeat.ToString(CultureInfo.InvariantCulture).Split(' ');
-                    dateparams = wordstemp[0].Split('/');
-                    UNTIL = CreateDateValue(UNTIL, dateparams);
-                }
-                else if (dtInstEndDate != DateTime.MinValue)
-                {
-                    words = null;
-                    dateparams = null;
-                    wordstemp = dtInstEndDate.ToString(CultureInfo.InvariantCulture).Split(' ');
-                    dateparams = wordstemp[0].Split('/');
-                    UNTIL = CreateDateValue(UNTIL, dateparams);
-                }
-                else
-                {
-                    words = null;
-                    dateparams = null;
-                    wordstemp = dtEndTime.ToString(CultureInfo.InvariantCulture).Split(' ');
-                    dateparams = wordstemp[0].Split('/');
-                    UNTIL = CreateDateValue(UNTIL, dateparams);
-                }
+                // The repeats end on the first date set of: the custom dates, the instance end, the repeat-until date
+                DateTime dtUntil = dtSpecDatesRepeat != DateTime.MinValue ? dtSpecDatesRepeat : dtInstEndDate != DateTime.MinValue ? dtInstEndDate : dtEndTime;
+                wordstemp = dtUntil.ToString(CultureInfo.InvariantCulture).Split(' ');
+                dateparams = wordstemp[0].Split('/');
+                UNTIL = CreateDateValue(UNTIL, dateparams);
 
                 // If the recurring entry is not an all day event then get the clock time as well
                 words = null;
@@ -125,7 +106,7 @@ namespace LotusToCloud
                     EventEndTime = CreateTimeValue((DateTime)objDataRow["EndTime"]);
 
                     // Retrieve the event end time for recurring events
-                    strUntilTime = CreateUntillTimeValue(dtSpecDatesRepeat != DateTime.MinValue ? dtSpecDatesRepeat : dtInstEndDate != DateTime.MinValue ? dtInstEndDate : dtEndTime);
+                    strUntilTime = CreateUntillTimeValue(dtUntil);
 
                     StartDateString = (StartDateString + "T" + EventStartTime).Trim();
                     if (objDataRow["AppointmentType"].ToString() == "1")
