@@ -301,34 +301,13 @@ namespace LotusToCloud
                             DateTime m_CurrentItemDate = DateTime.MinValue;
                             if (f_strFolderName.ToLower() == "sent")
                             {
-                                if (!MailDoc.GetItemValue("PostedDate")[0].Equals(System.DBNull.Value))
-                                {
-                                    if (!string.IsNullOrEmpty(MailDoc.GetItemValue("PostedDate")[0].ToString()))
-                                        m_CurrentItemDate = readHeaderDateValues(MailDoc, "PostedDate");
-                                    else
-                                        m_CurrentItemDate = DateTime.MinValue;
-                                }
-
+                                m_CurrentItemDate = readHeaderDateValues(MailDoc, "PostedDate");
                                 if (m_CurrentItemDate == DateTime.MinValue)
-                                {
-                                    if (!MailDoc.GetItemValue("DeliveredDate")[0].Equals(System.DBNull.Value))
-                                    {
-                                        if (!string.IsNullOrEmpty(MailDoc.GetItemValue("DeliveredDate")[0].ToString()))
-                                            m_CurrentItemDate = readHeaderDateValues(MailDoc, "DeliveredDate");
-                                        else
-                                            m_CurrentItemDate = DateTime.MinValue;
-                                    }
-                                }
+                                    m_CurrentItemDate = readHeaderDateValues(MailDoc, "DeliveredDate");
                             }
                             else
                             {
-                                if (!MailDoc.GetItemValue("DeliveredDate")[0].Equals(System.DBNull.Value))
-                                {
-                                    if (!string.IsNullOrEmpty(MailDoc.GetItemValue("DeliveredDate")[0].ToString()))
-                                        m_CurrentItemDate = readHeaderDateValues(MailDoc, "DeliveredDate");
-                                    else
-                                        m_CurrentItemDate = DateTime.MinValue;
-                                }
+                                m_CurrentItemDate = readHeaderDateValues(MailDoc, "DeliveredDate");
                             }
 
                             if (m_ExportFilter.EmailDateFilter)
